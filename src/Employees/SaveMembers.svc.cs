@@ -1,0 +1,424 @@
+using System;
+using System.Data;
+using System.Data.OleDb;
+using System.Web;
+using System.Xml;
+using System.Runtime.Serialization.Json;
+using System.Collections.Generic;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using OA.Security;
+using OA.DB;
+using AlmeLia;
+
+namespace AlmeLia.Employees
+{
+    public class SaveMembers : ISaveMembers
+    {
+        public List<ResponseInfo.SaveMembersResp> SaveMember(RequestInfo.SaveEmpDetail objEmpDetail)
+        {
+            System.Web.HttpContext.Current.Trace.Write("Notification : " + "Begin");
+            string szSiteURL = "";
+            List<ResponseInfo.SaveMembersResp> objresplist = new List<ResponseInfo.SaveMembersResp>();
+            ResponseInfo.SaveMembersResp objresp = new ResponseInfo.SaveMembersResp();
+            bool bError = false;
+            System.Web.HttpContext.Current.Trace.Write("Notification : " + "Before Validating Input Data");
+            if (objEmpDetail == null)
+            {
+                objresp = new ResponseInfo.SaveMembersResp();
+                objresp.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
+                bError = true;
+            }
+            System.Web.HttpContext.Current.Trace.Write("Notification : " + "Validating Input Data result: " + "bError =" + bError);
+            if (!bError)
+            {
+                //Check Is Site Proxy
+                if (SecurityHelper.IsSiteProxy(SecurityHelper.ServiceType.EmployeeData, ref szSiteURL))
+                {
+                    //Call Site Service
+                    SecurityHelper objSec = new SecurityHelper();
+                    string szNewData = objSec.GetData(szSiteURL + "/EmployeeData", objEmpDetail);
+                    objresplist = (List<ResponseInfo.SaveMembersResp>)objSec.GetObject(szNewData, typeof(List<ResponseInfo.SaveMembersResp>));
+                }
+                else
+                {
+                    try
+                    {
+                        string strMemberID = "", strFirstName = "", strLastName = "", strGender = "", strAddress = "", strPosition = "", strEmail = "", strPhone = "",
+                            strMobile = "", strBirthDate = "", strNationality = "", strRpIsdel = "", strContactPersonName = "", strContactPersonTpNo = "", reason = "", other = "",
+                            med = "", prevent = "", suffer = "", back = "";
+                        string strADRESSID;
+                        string strEmpRef;
+
+
+
+
+
+
+                        int iNoOfLogs = 0;
+                        XmlDocument objMDoc = new XmlDocument();
+                        string strQry;
+                        string strEmpID;
+                        string strINOROUT;
+                        objMDoc.LoadXml(objEmpDetail.XML);
+                        XmlNode objMasterNode = objMDoc.DocumentElement;
+                        bool bIsUpdated = false;
+                        string szDocID = "";
+                        XmlNodeList objMemberdetail = objMasterNode.SelectNodes("/RECORDS/REC");
+                        iNoOfLogs = objMemberdetail.Count;
+                        if (iNoOfLogs > 0)
+                        {
+                            try
+                            {
+                                foreach (XmlNode objNode in objMemberdetail)
+                                {
+                                    if (objNode.SelectNodes("MID").Count > 0)
+                                        strMemberID = objNode.SelectSingleNode("MID").InnerXml;
+                                    else
+                                        strMemberID = "";
+
+                                    if (objNode.SelectNodes("FNAME").Count > 0)
+                                        strFirstName = objNode.SelectSingleNode("FNAME").InnerXml;
+                                    else
+                                        strFirstName = "";
+
+                                    if (objNode.SelectNodes("LNAME").Count > 0)
+                                        strLastName = objNode.SelectSingleNode("LNAME").InnerXml;
+                                    else
+                                        strLastName = "";
+                                    if (objNode.SelectNodes("GENDER").Count > 0)
+                                        strGender = objNode.SelectSingleNode("GENDER").InnerXml;
+                                    else
+                                        strGender = "";
+
+                                    if (objNode.SelectNodes("ADR").Count > 0)
+                                        strAddress = objNode.SelectSingleNode("ADR").InnerXml;
+                                    else
+                                        strAddress = "";
+                                    if (objNode.SelectNodes("POS").Count > 0)
+                                        strPosition = objNode.SelectSingleNode("POS").InnerXml;
+                                    else
+                                        strPosition = "";
+                                    if (objNode.SelectNodes("EMAIL").Count > 0)
+                                        strEmail = objNode.SelectSingleNode("EMAIL").InnerXml;
+                                    else
+                                        strEmail = "";
+                                    if (objNode.SelectNodes("PHONE").Count > 0)
+                                        strPhone = objNode.SelectSingleNode("PHONE").InnerXml;
+                                    else
+                                        strPhone = "";
+
+                                    if (objNode.SelectNodes("MOBILE").Count > 0)
+                                        strMobile = objNode.SelectSingleNode("MOBILE").InnerXml;
+                                    else
+                                        strMobile = "";
+
+                                    if (objNode.SelectNodes("BDATE").Count > 0)
+                                        strBirthDate = objNode.SelectSingleNode("BDATE").InnerXml;
+                                    else
+                                        strBirthDate = "";
+                                    if (objNode.SelectNodes("NAT").Count > 0)
+                                        strNationality = objNode.SelectSingleNode("NAT").InnerXml;
+                                    else
+                                        strNationality = "";
+                                    if (objNode.SelectNodes("IS_DEL").Count > 0)
+                                        strRpIsdel = objNode.SelectSingleNode("IS_DEL").InnerXml;
+                                    else
+                                        strRpIsdel = "";
+                                    if (objNode.SelectNodes("PDV_ID").Count > 0)
+                                        strADRESSID = objNode.SelectSingleNode("PDV_ID").InnerXml;
+                                    else
+                                        strADRESSID = "";
+                                    if (objNode.SelectNodes("IMAGE").Count > 0)
+                                        strEmpRef = objNode.SelectSingleNode("IMAGE").InnerXml;
+                                    else
+                                        strEmpRef = "";
+
+                                    if (objNode.SelectNodes("EMCNT").Count > 0)
+                                        strContactPersonName = objNode.SelectSingleNode("EMCNT").InnerXml;
+                                    else
+                                        strContactPersonName = "";
+
+                                    if (objNode.SelectNodes("EMPHONE").Count > 0)
+                                        strContactPersonTpNo = objNode.SelectSingleNode("EMPHONE").InnerXml;
+                                    else
+                                        strContactPersonTpNo = "";
+
+                                    if (objNode.SelectNodes("REASON").Count > 0)
+                                        reason = objNode.SelectSingleNode("REASON").InnerXml;
+                                    else
+                                        reason = "";
+                                    if (objNode.SelectNodes("OTHER").Count > 0)
+                                        other = objNode.SelectSingleNode("OTHER").InnerXml;
+                                    else
+                                        other = "";
+
+                                    if (objNode.SelectNodes("MED").Count > 0)
+                                        med = objNode.SelectSingleNode("MED").InnerXml;
+                                    else
+                                        med = "";
+
+                                    if (objNode.SelectNodes("PREVENT").Count > 0)
+                                        prevent = objNode.SelectSingleNode("PREVENT").InnerXml;
+                                    else
+                                        prevent = "";
+
+                                    if (objNode.SelectNodes("SUFFER").Count > 0)
+                                        suffer = objNode.SelectSingleNode("SUFFER").InnerXml;
+                                    else
+                                        suffer = "";
+
+                                    if (objNode.SelectNodes("BACK").Count > 0)
+                                        back = objNode.SelectSingleNode("BACK").InnerXml;
+                                    else
+                                        back = "";
+
+
+                                    //Assign values to variables
+
+                                    SaveMember objForms = new SaveMember();
+                                    strFirstName = objForms.filterTextSqlInjection(strFirstName);
+                                    strFirstName = objForms.EncodeFormFieldData(strFirstName);
+
+
+                                    strLastName = objForms.filterTextSqlInjection(strLastName);
+                                    strLastName = objForms.EncodeFormFieldData(strLastName);
+
+                                    strAddress = objForms.filterTextSqlInjection(strAddress);
+                                    strAddress = objForms.EncodeFormFieldData(strAddress);
+
+                                    strPosition = objForms.filterTextSqlInjection(strPosition);
+                                    strPosition = objForms.EncodeFormFieldData(strPosition);
+
+
+                                    ServiceHelper objServiceHelper = new ServiceHelper();
+                                    strQry = objServiceHelper.GetSQLFromXML("GYM_TRANSACTION");
+                                    if (strRpIsdel == "")
+                                        strRpIsdel = "0";
+
+
+
+                                    strQry = strQry.Replace("%PDVID%", strADRESSID);
+                                    strQry = strQry.Replace("%M_ID%", strMemberID);
+                                    strQry = strQry.Replace("%FNAME%", strFirstName);
+                                    strQry = strQry.Replace("%LNAME%", strLastName);
+                                    strQry = strQry.Replace("%POS%", strPosition);
+                                    strQry = strQry.Replace("%ADR%", strAddress);
+                                    strQry = strQry.Replace("%GENDER%", strGender);
+                                    strQry = strQry.Replace("%PHONE%", strPhone);
+                                    strQry = strQry.Replace("%MOBILE%", strMobile);
+                                    strQry = strQry.Replace("%EMAIL%", strEmail);
+                                    strQry = strQry.Replace("%BDATE%", strBirthDate);
+                                    strQry = strQry.Replace("%IP%", "");
+                                    strQry = strQry.Replace("%NAT%", strNationality);
+                                    strQry = strQry.Replace("%UserID%", objEmpDetail.UserID);
+                                    strQry = strQry.Replace("%ISDEL%", strRpIsdel);
+                                    if ((strEmpRef != null) && (strEmpRef != ""))
+                                        strQry = strQry.Replace("%ISPHOTO%", "1");
+                                    else
+                                        strQry = strQry.Replace("%ISPHOTO%", "0");
+                                    strQry = strQry.Replace("%EMCONTACT%", strContactPersonName);
+                                    strQry = strQry.Replace("%EMPHONE%", strContactPersonTpNo);
+                                    strQry = strQry.Replace("%REASON%", reason);
+                                    strQry = strQry.Replace("%OTHER%", other);
+                                    strQry = strQry.Replace("%MED%", med);
+                                    strQry = strQry.Replace("%SUFFER%", suffer);
+                                    strQry = strQry.Replace("%PREVENT%", prevent);
+                                    strQry = strQry.Replace("%BACK%", back);
+
+                                    OleDbCommand objComand = new OleDbCommand(strQry);
+                                    int iDbEngine, iCacheDuration;
+                                    string szCachType, szConnect, szPDVPicPhysical, szPDVPicMode, szPDVPicExt;
+                                    iDbEngine = ServiceHelper.GetDBEngine();
+                                    iCacheDuration = ServiceHelper.GetCacheDurationLow();
+                                    szCachType = "";
+                                    szConnect = "";
+                                    szPDVPicPhysical = ServiceHelper.GetEmpPicPhysical();
+                                    szPDVPicMode = ServiceHelper.GetEmpPicMode();
+                                    szPDVPicExt = ServiceHelper.GetEmpPicExt();
+
+                                    OleDbConnection conOleDb = null;
+                                    szConnect = ServiceHelper.GetHRConnectionString();
+                                    conOleDb = new OleDbConnection(szConnect);
+                                    conOleDb.Open();
+                                    objComand.Connection = conOleDb;
+                                    string szResults = "";
+                                    string szPhyLocation = "";
+                                    try
+                                    {
+                                        byte[] bytPicture = null;
+                                        OA.DB.DBReader dbReader = null;
+
+                                        if (strRpIsdel != "1")
+                                        {
+                                            string strSavedID = objComand.ExecuteScalar().ToString();
+                                            szResults = szResults + strSavedID + ",";
+                                            objresplist = new List<ResponseInfo.SaveMembersResp>();
+                                            objresp.Result = szResults;
+                                            objresplist.Add(objresp);
+
+                                            if ((strEmpRef != null) && (strEmpRef != ""))
+                                            {
+                                                string[] usercodesplit = strSavedID.Split(':');
+                                                //Call FileUpload
+                                                string szPhyPath = szPDVPicPhysical;
+                                                string szresult = "";
+                                                string szFileName = "";
+                                                byte[] bytes = null;
+                                                bytes = Convert.FromBase64String(strEmpRef);
+                                                szresult = usercodesplit[1];
+
+                                                szFileName = "";
+                                                string strPhyPath = szPhyPath;
+                                                szFileName = strPhyPath;
+                                                if (Directory.Exists(szFileName))
+                                                {
+                                                    FileStream fs = new FileStream(szFileName + szresult + ".jpg", FileMode.Create);
+                                                    fs.Write(bytes, 0, bytes.Length);
+                                                    fs.Close();
+                                                }
+                                                else
+                                                {
+                                                    Directory.CreateDirectory(szFileName);
+                                                    FileStream fs = new FileStream(szFileName + szresult + ".jpg", FileMode.Create);
+                                                    fs.Write(bytes, 0, bytes.Length);
+                                                    fs.Close();
+                                                }
+
+
+                                                //Insert binary Image into DB 
+
+                                                bIsUpdated = false;
+                                                ArrayList commandList = new ArrayList();
+                                                string szCommand = "";
+                                                string szApplID = "10";
+                                                string szNewRefNo = strADRESSID;
+                                                string ustrPath = "100";
+                                                string ustrDocId = "1";
+                                                string sDocType = "image/jpeg";
+                                                szDocID = "";
+
+
+                                                if (szApplID == "10")
+                                                {
+                                                    szCommand = "DELETE FROM DOCUMENTS_DOC WHERE DMS_DOCNO IN (SELECT DOCID FROM DMSDOCINFO WHERE REQNO = '%2%' AND APPID = '%9%')";
+                                                    szCommand = szCommand.Replace("%2%", szNewRefNo);
+                                                    szCommand = szCommand.Replace("%9%", szApplID);
+                                                    commandList.Add(szCommand);
+
+                                                    szCommand = "DELETE FROM DMSDOCINFO WHERE REQNO = '%2%' AND APPID = '%9%'";
+                                                    szCommand = szCommand.Replace("%2%", szNewRefNo);
+                                                    szCommand = szCommand.Replace("%9%", szApplID);
+                                                    commandList.Add(szCommand);
+                                                }
+
+                                                szCommand = objServiceHelper.GetSQLFromXML("INSERT_DOC_INFO");
+                                                szCommand = szCommand.Replace("%2%", szNewRefNo);
+                                                szCommand = szCommand.Replace("%3%", szNewRefNo);
+                                                szCommand = szCommand.Replace("%4%", ustrPath);
+                                                szCommand = szCommand.Replace("%5%", ustrDocId);
+                                                szCommand = szCommand.Replace("%6%", "");
+                                                szCommand = szCommand.Replace("%7%", "");
+                                                szCommand = szCommand.Replace("%8%", sDocType);
+                                                szCommand = szCommand.Replace("%9%", szApplID);
+                                                commandList.Add(szCommand);
+                                                OA.DB.DBAccess objDbAccess = null;
+
+
+                                                try
+                                                {
+                                                    objDbAccess = new OA.DB.DBAccess(iDbEngine, szConnect);
+                                                    objDbAccess.BeignTransaction();
+                                                    for (int i = 0; i < commandList.Count; i++)
+                                                    {
+                                                        if (i == 0)
+                                                        {
+                                                            szDocID = objForms.fnGetId(objDbAccess, "001");
+                                                            System.Web.HttpContext.Current.Trace.Warn("Doc ID : " + szDocID + " -- iAttendance FileUpload");
+                                                        }
+                                                        szCommand = commandList[i].ToString().Replace("%1%", szDocID);
+                                                        objDbAccess.ExecCommand(szCommand);
+                                                    }
+                                                    objDbAccess.CommitTranaction();
+                                                }
+                                                catch (Exception e)
+                                                {
+                                                    objDbAccess.RollBackTransaction();
+                                                    System.Web.HttpContext.Current.Trace.Warn("Exception : " + e.ToString() + " -- iAttendance FileUpload");
+                                                    throw e;
+                                                }
+                                                finally
+                                                {
+                                                    objDbAccess.Dispose();
+                                                    //Insert into Prod Connection HR
+                                                    szCommand = "INSERT INTO DOCUMENTS_DOC(DMS_DOCNO, DMS_DOCDATA,THUMB_DMS_DOCDATA) VALUES(?,?,?)";
+                                                    System.Web.HttpContext.Current.Trace.Warn("Insert Image Binary : " + szCommand + " -- HR FileUpload");
+                                                    System.Web.HttpContext.Current.Trace.Warn("DocID : " + szDocID + " -- HR FileUpload");
+                                                    OleDbConnection conOleDb1 = new OleDbConnection(szConnect);
+                                                    OleDbCommand cmdOleDb = new OleDbCommand(szCommand, conOleDb1);
+                                                    cmdOleDb.Parameters.Add("@DMS_DOCNO", OleDbType.Decimal).Value = Convert.ToInt32(szDocID);
+                                                    cmdOleDb.Parameters.Add("@DMS_DOCDATA", OleDbType.Binary, Convert.ToInt32(bytes.Length)).Value = bytes;
+                                                    cmdOleDb.Parameters.Add("@THUMB_DMS_DOCDATA", OleDbType.Binary, Convert.ToInt32(bytes.Length)).Value = bytes;
+
+                                                    conOleDb1.Open();
+                                                    cmdOleDb.ExecuteNonQuery();
+                                                    conOleDb1.Close();
+                                                }
+                                            }
+                                        }
+                                        else
+                                        {
+                                            if (strADRESSID != "")
+                                            {
+                                                strQry = objServiceHelper.GetSQLFromXML("DELETE_GYM");
+                                                strQry = strQry.Replace("%1", strADRESSID);
+                                                strQry = strQry.Replace("%USERID%", objEmpDetail.UserID);
+                                                objComand = new OleDbCommand(strQry);
+                                                objComand.Connection = conOleDb;
+                                                objComand.ExecuteNonQuery();
+
+                                                szResults = szResults + strMemberID + ":" + strADRESSID + ",";
+                                                objresplist = new List<ResponseInfo.SaveMembersResp>();
+                                                objresp.Result = szResults;
+                                                objresplist.Add(objresp);
+
+                                            }
+                                        }
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        ex.ToString();
+                                    }
+                                    finally
+                                    {
+                                        conOleDb.Close();
+                                    }
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        ex.ToString();
+                        objresplist = new List<ResponseInfo.SaveMembersResp>();
+                        objresp.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, ex.Message);
+                        objresplist.Add(objresp);
+                    }
+
+                }
+
+            }
+            else
+            {
+                objresplist.Add(objresp);
+            }
+            return objresplist;
+
+
+        }
+    }
+}
