@@ -11,6 +11,7 @@ using Newtonsoft.Json;
 using OA.AuditTrail;
 using OA.Security;
 using OA.DB;
+using OA.DMMGR;
 using System.Diagnostics;
 using System.ServiceModel;
 using System.ServiceModel.Web;
@@ -23,6 +24,24 @@ namespace AlmeLia
     /// </summary>
     public  class ServiceHelper
     {
+        /// <summary>
+        /// ErrorCode values for SetErrorDetails: 2 for an invalid input, 1 for a failure, as every service answers.
+        /// </summary>
+        public enum ErrorTypes
+        {
+            Exception = 1,
+            Others = 2
+        }
+
+        /// <summary>
+        /// nErrorType values for SetErrorDetails: 0 for an invalid input, 1 for a failure.
+        /// </summary>
+        public enum ErrorNo
+        {
+            InvalidInput = 0,
+            NoInfoFound = 1
+        }
+
         /// <summary>
         /// Convert object o to json string
         /// </summary>

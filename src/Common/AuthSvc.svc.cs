@@ -1,7 +1,7 @@
-using RequestInfo;
+using static AlmeLia.RequestInfo;
 using System;
-using ResponseInfo;
-using UserInfo = ResponseInfo.UserInfo;
+using static AlmeLia.ResponseInfo;
+using UserInfo = AlmeLia.ResponseInfo.UserInfo;
 
 namespace AlmeLia.Common
 {

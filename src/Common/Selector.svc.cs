@@ -1,5 +1,4 @@
-using AlmeLia.DB;
-using RequestInfo;
+using static AlmeLia.RequestInfo;
 using Newtonsoft.Json;
 using OA.DB;
 using System;
@@ -10,8 +9,8 @@ using System.ServiceModel;
 using System.ServiceModel.Activation;
 using System.Text;
 using System.Xml;
-using ResponseInfo;
-using DropDownList = ResponseInfo.DropDownList;
+using static AlmeLia.ResponseInfo;
+using DropDownList = AlmeLia.ResponseInfo.DropDownList;
 
 
 namespace AlmeLia.Common

@@ -1,12 +1,12 @@
 namespace AlmeLia.Common
 {
     using System;
-    using RequestInfo;
+    using static AlmeLia.RequestInfo;
     using System.ServiceModel.Activation;
     using System.Collections.Generic;
     using System.Collections;
-    using ResponseInfo;
-    using DropDownList = ResponseInfo.DropDownList;
+    using static AlmeLia.ResponseInfo;
+    using DropDownList = AlmeLia.ResponseInfo.DropDownList;
 
     public class SelectorSvc : ISelectorSvc
     {

@@ -2,12 +2,12 @@ using System;
 using System.CodeDom;
 using System.Collections.Generic;
 using OA.DB;
-using RequestInfo;
+using static AlmeLia.RequestInfo;
 using System.Configuration;
 using System.Data;
 using System.Linq;
 using System.Web;
-using ResponseInfo;
+using static AlmeLia.ResponseInfo;
 
 
 namespace AlmeLia.Employees

@@ -1,11 +1,10 @@
 namespace AlmeLia.Employees
 {
     using System;
-    using AlmeLia.DB;
-    using RequestInfo;
+    using static AlmeLia.RequestInfo;
     using System.ServiceModel.Activation;
     using System.Collections.Generic;
-    using ResponseInfo;
+    using static AlmeLia.ResponseInfo;
 
     public class CardsHandler : ICardsHandler
     {

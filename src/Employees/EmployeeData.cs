@@ -6,8 +6,8 @@ using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.Configuration;
 
-using AlmeLia.RequestInfo;
-using AlmeLia.ResponseInfo;
+using static AlmeLia.RequestInfo;
+using static AlmeLia.ResponseInfo;
 
 namespace AlmeLia.Employees
 {

@@ -5,8 +5,8 @@ using System.Web;
 using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.Configuration;
-using AlmeLia.RequestInfo;
-using AlmeLia.ResponseInfo;
+using static AlmeLia.RequestInfo;
+using static AlmeLia.ResponseInfo;
 using OA.DB;
 namespace AlmeLia.Employees
 {

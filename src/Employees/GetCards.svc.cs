@@ -2,9 +2,9 @@ using System;
 using OA.DB;
 using System.Text;
 using System.Collections.Generic;
-using RequestInfo;
-using ResponseInfo;
-using DropDownList = ResponseInfo.DropDownList;
+using static AlmeLia.RequestInfo;
+using static AlmeLia.ResponseInfo;
+using DropDownList = AlmeLia.ResponseInfo.DropDownList;
 
 
 namespace AlmeLia.Employees

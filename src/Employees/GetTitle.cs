@@ -10,8 +10,8 @@ using OA.DB;
 using System.Data.SqlClient;
 using OA.DMMGR;
 using System.Collections.Generic;
-using ResponseInfo;
-using RequestInfo;
+using static AlmeLia.ResponseInfo;
+using static AlmeLia.RequestInfo;
 namespace AlmeLia.Employees
 {
     /// <summary>

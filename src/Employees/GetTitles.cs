@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Web;
 using System.ServiceModel.Web;
 using OA.AuditTrail;
-using ResponseInfo;
-using RequestInfo;
+using static AlmeLia.ResponseInfo;
+using static AlmeLia.RequestInfo;
 
 namespace AlmeLia.Employees
 {
