@@ -55,7 +55,7 @@ namespace AlmeLia.Common
                 if (SecurityHelper.IsSiteProxy(SecurityHelper.ServiceType.Authenticatin, ref pURL))
                 {
                     SecurityHelper objSecHelp = new SecurityHelper();
-                    string strResponse = objSecHelp.GetData(pURL + "/Atuhenticate", objAuth);
+                    string strResponse = objSecHelp.GetData(pURL + "/Authenticate", objAuth);
                     objResp = (ResponseInfo.UserInfo)objSecHelp.GetObject(strResponse, typeof(ResponseInfo.UserInfo));
                 }
                 else
