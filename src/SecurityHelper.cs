@@ -85,6 +85,7 @@ namespace AlmeLia
             stream.Close();
             WebResponse res = req.GetResponse();
             strResult = new StreamReader(res.GetResponseStream()).ReadToEnd();
+            res.Close();
             return strResult;
         }
 

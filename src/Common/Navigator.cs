@@ -119,7 +119,7 @@ namespace AlmeLia.Common
                     //proxy requests
                     SecurityHelper sec = new SecurityHelper();
 
-                    string sResp = sec.GetData(strSiteName + "/Notification", (object)objQuote);
+                    string sResp = sec.GetData(strSiteName + "/Quotes", (object)objQuote);
                     dsrt = (List<ResponseInfo.Quotes>)sec.GetObject(sResp, typeof(List<ResponseInfo.Quotes>));
                 }
                 else
@@ -174,7 +174,7 @@ namespace AlmeLia.Common
                     //proxy requests
                     SecurityHelper sec = new SecurityHelper();
 
-                    string sResp = sec.GetData(strSiteName + "/Notification", (object)objNavigator);
+                    string sResp = sec.GetData(strSiteName + "/Navigators", (object)objNavigator);
                     dsrt = (List<ResponseInfo.Navigator>)sec.GetObject(sResp, typeof(List<ResponseInfo.Navigator>));
                 }
                 else
@@ -250,7 +250,7 @@ namespace AlmeLia.Common
                     //proxy requests
                     SecurityHelper sec = new SecurityHelper();
 
-                    string sResp = sec.GetData(strSiteName + "/Notification", (object)objNot);
+                    string sResp = sec.GetData(strSiteName + "/NotCount", (object)objNot);
                     dsrt = (List<ResponseInfo.NotificationCount>)sec.GetObject(sResp, typeof(List<ResponseInfo.NotificationCount>));
                 }
                 else
