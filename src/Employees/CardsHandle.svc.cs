@@ -162,7 +162,7 @@ namespace AlmeLia.Employees
                     {
                         //Insert into Emp_Card_History
                         strSQL = objService.GetSQLFromXML("Insert_Emp_History");
-                        strSQL = strSQL.Replace("%A%", SqlText(objEmpDtl.Emp_No));
+                        strSQL = strSQL.Replace("%A", SqlText(objEmpDtl.Emp_No));
                         dbaccess.ExecCommand(strSQL);
 
 
