@@ -1,0 +1,59 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+
+namespace AlmeLia.Tests
+{
+    public class MemberTests
+    {
+        static readonly byte[] Photo = { 0xFF, 0xD8, 0xFF, 0xE0, 0x10, 0x20, 0x30 };
+
+        static string Save(string strMid, string strPdv, string strFields)
+        {
+            string strXml = "<RECORDS><REC><MID>" + strMid + "</MID><PDV_ID>" + strPdv + "</PDV_ID>" + strFields + "</REC></RECORDS>";
+            var resp = Site.Post("/Employees/SaveMembers.svc/SaveMember",
+                "{\"UserID\":\"admin\",\"PassCode\":\"p\",\"Type\":\"1\",\"XML\":\"" + strXml + "\"}").AsArray();
+            return (string)resp.Single()["Result"];
+        }
+
+        static System.Text.Json.Nodes.JsonArray Members(string strMid, string strSync)
+        {
+            return Site.Post("/Employees/GetMemberships.svc/GetMember", "{\"MID\":\"" + strMid + "\",\"Sync\":\"" + strSync + "\"}").AsArray();
+        }
+
+        [Fact]
+        public void SaveMemberStoresTheRecordAndPhotoThenUpdatesIt()
+        {
+            string strMid = Site.NewKey("M"), strPdv = Site.NewKey("P");
+            string strFields = "<LNAME>Reed</LNAME><GENDER>M</GENDER><EMAIL>sam@example.org</EMAIL><NAT>N1</NAT><EMCNT>Mom</EMCNT>"
+                + "<IMAGE>" + Convert.ToBase64String(Photo) + "</IMAGE>";
+
+            Assert.Equal(strMid + ":" + strPdv + ",", Save(strMid, strPdv, "<FNAME>Sam</FNAME>" + strFields));
+
+            var member = Members(strMid, "3").Single();
+            Assert.Equal(strPdv, (string)member["EMP_NO"]);
+            Assert.Equal("Sam", (string)member["FIRST_NAME"]);
+            Assert.Equal("sam@example.org", (string)member["EMAIL_ADD1"]);
+            Assert.Equal("Mom", (string)member["EM_CNT"]);
+            Assert.Equal("1", (string)member["IS_PHOTO"]);
+            // The shipped EMPPICMODE is 1: the URL of the file that SaveMember wrote.
+            Assert.Equal("/Photos/" + strPdv + ".jpg", (string)member["URL"]);
+            Assert.Equal(Photo, new HttpClient().GetByteArrayAsync(Site.Active + (string)member["URL"]).Result);
+            Assert.Equal(Photo, (byte[])Site.Scalar("SELECT D.DMS_DOCDATA FROM DOCUMENTS_DOC D JOIN DMSDOCINFO I ON I.DOCID = D.DMS_DOCNO WHERE I.REQNO = @p0", strPdv));
+
+            Save(strMid, strPdv, "<FNAME>Samuel</FNAME>" + strFields);
+            Assert.Equal("Samuel", (string)Members(strMid, "3").Single()["FIRST_NAME"]);
+        }
+
+        [Fact]
+        public void DeletedMemberLeavesTheSyncQueryButNotTheFullOne()
+        {
+            string strMid = Site.NewKey("M"), strPdv = Site.NewKey("P");
+            Save(strMid, strPdv, "<FNAME>Dee</FNAME>");
+
+            Assert.Equal(strMid + ":" + strPdv + ",", Save(strMid, strPdv, "<IS_DEL>1</IS_DEL>"));
+            Assert.Empty(Members(strMid, "1"));
+            Assert.Equal("1", (string)Members(strMid, "3").Single()["IS_DEL"]);
+        }
+    }
+}
