@@ -1,0 +1,36 @@
+namespace AlmeLia.Tests
+{
+    /// <summary>The front tier (IsServiceProxy=1) answers with what the active tier answers.</summary>
+    public class ProxyTests
+    {
+        static void SameThroughFront(string strPath, string strBody)
+        {
+            string strActive = Site.Post(strPath, strBody).ToJsonString();
+            Assert.Equal(strActive, Site.Post(strPath, strBody, Site.Front).ToJsonString());
+        }
+
+        [Fact]
+        public void AuthenticateIsForwarded()
+        {
+            string strLogin = AuthTests.MakeUser(Site.NewKey("E"));
+            string strBody = "{\"UserID\":\"" + strLogin + "\",\"PassCode\":\"secret\",\"DeviceID\":\"d1\"}";
+            SameThroughFront("/Common/AuthSvc.svc/Authenticate", strBody);
+            Assert.Equal(strLogin.Substring(1), (string)Site.Post("/Common/AuthSvc.svc/Authenticate", strBody, Site.Front)["EmpNo"]);
+        }
+
+        [Fact]
+        public void NavigatorOperationsAreForwarded()
+        {
+            string strSigner = NavigatorTests.MakePending(out _);
+            string strSiteId = NavigatorTests.MakeSite();
+            NavigatorTests.MakeQuote();
+            string strBody = "{\"UserID\":\"u\",\"PassCode\":\"p\",\"DeviceID\":\"d\",\"EmpNo\":\"" + strSigner + "\",\"Mode\":\"P\",\"Lang\":\"\"";
+
+            SameThroughFront("/Common/Navigator.svc/Notification", strBody + ",\"From\":1,\"To\":3}");
+            SameThroughFront("/Common/Navigator.svc/NotCount", strBody + "}");
+            SameThroughFront("/Common/Navigator.svc/Quotes", "{\"Lang\":\"EN\"}");
+            SameThroughFront("/Common/Navigator.svc/Navigators", "{\"SiteID\":\"" + strSiteId + "\",\"LevelID\":\"L1\"}");
+            Assert.Equal(3, (int)Site.Post("/Common/Navigator.svc/NotCount", strBody + "}", Site.Front)[0]["Count"]);
+        }
+    }
+}
