@@ -27,12 +27,7 @@ namespace AlmeLia.Tests
 
         public static void Exec(string sql, params object[] values)
         {
-            using var conn = new MySqlConnection(Db);
-            conn.Open();
-            using var cmd = new MySqlCommand(sql, conn);
-            for (int i = 0; i < values.Length; i++)
-                cmd.Parameters.AddWithValue("@p" + i, values[i]);
-            cmd.ExecuteNonQuery();
+            Scalar(sql, values);
         }
 
         public static object Scalar(string sql, params object[] values)
