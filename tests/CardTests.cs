@@ -77,5 +77,31 @@ namespace AlmeLia.Tests
             Assert.Equal(0, Count("ACCESS_PRIVILEGE", strEmpNo));
             Assert.Equal(1, Count("EMP_CARDS_HISTORY", strEmpNo));
         }
+
+        [Fact]
+        public void ReplaceWithNewNumberUpdatesTheConsumerAndAddStoresAnotherCard()
+        {
+            string strEmpNo = IssueCard(out string strOrgNo);
+
+            Assert.Equal("1:Card Replaced With New Number Successfully", Return(Card(strEmpNo, "3", "C3" + strEmpNo, strOrgNo)));
+            Assert.Equal("C3" + strEmpNo, (string)Site.Scalar("SELECT CARD_NO FROM CONSUMERS WHERE EMP_NO = @p0", strEmpNo));
+            Assert.Equal(1, Count("EMP_CARDS_HISTORY", strEmpNo));
+
+            Assert.Equal("1:Card Added Successfully", Return(Card(strEmpNo, "5", "C5" + strEmpNo, Site.NewKey("O"))));
+            Assert.Equal(2, Count("EMP_CARDS", strEmpNo));
+            Assert.Equal(4, Count("ACCESS_PRIVILEGE", strEmpNo));
+        }
+
+        [Fact]
+        public void FailureRollsBackAndAnswers0()
+        {
+            string strEmpNo = Site.NewKey("E");
+            // Two doors but one controller: the second privilege fails after the card was inserted.
+            string strBody = Card(strEmpNo, "1", "C1" + strEmpNo, Site.NewKey("O")).Replace("\"10,20\"", "\"10\"");
+
+            Assert.StartsWith("0:", Return(strBody));
+            Assert.Equal(0, Count("EMP_CARDS", strEmpNo));
+            Assert.Equal(0, Count("ACCESS_PRIVILEGE", strEmpNo));
+        }
     }
 }

@@ -55,5 +55,19 @@ namespace AlmeLia.Tests
             Assert.Empty(Members(strMid, "1"));
             Assert.Equal("1", (string)Members(strMid, "3").Single()["IS_DEL"]);
         }
+
+        [Fact]
+        public void NullBodyAndBadXmlAnswerTheirErrors()
+        {
+            var resp = Site.Post("/Employees/SaveMembers.svc/SaveMember", "null").AsArray().Single();
+            Assert.Equal(2, (int)resp["ErrorDetail"]["ErrorCode"]);
+            Assert.Equal(0, (int)resp["ErrorDetail"]["nErrorType"]);
+            Assert.Equal("Invalid input JSON", (string)resp["ErrorDetail"]["ErrorDesc"]);
+
+            resp = Site.Post("/Employees/SaveMembers.svc/SaveMember", "{\"UserID\":\"admin\",\"XML\":\"<RECORDS>\"}").AsArray().Single();
+            Assert.Equal(1, (int)resp["ErrorDetail"]["ErrorCode"]);
+            Assert.Equal(1, (int)resp["ErrorDetail"]["nErrorType"]);
+            Assert.False(string.IsNullOrEmpty((string)resp["ErrorDetail"]["ErrorDesc"]));
+        }
     }
 }
