@@ -3,7 +3,6 @@
 // sets HttpContext.Current on each request from OperationContext.Current.RequestContext, whose
 // property Context.Source is the request's HttpContext under Mono (reached by reflection).
 using System;
-using System.Configuration;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Configuration;
