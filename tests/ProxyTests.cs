@@ -1,3 +1,5 @@
+using System;
+
 namespace AlmeLia.Tests
 {
     /// <summary>The front tier (IsServiceProxy=1) answers with what the active tier answers.</summary>
@@ -31,6 +33,23 @@ namespace AlmeLia.Tests
             SameThroughFront("/Common/Navigator.svc/Quotes", "{\"Lang\":\"EN\"}");
             SameThroughFront("/Common/Navigator.svc/Navigators", "{\"SiteID\":\"" + strSiteId + "\",\"LevelID\":\"L1\"}");
             Assert.Equal(3, (int)Site.Post("/Common/Navigator.svc/NotCount", strBody + "}", Site.Front)[0]["Count"]);
+        }
+
+        [Fact]
+        public void EmployeesOperationsAreForwarded()
+        {
+            string strNo = Site.NewKey("P");
+            Site.Exec("INSERT INTO TITLES VALUES (@p0, 'Proxy Title', 'لقب')", strNo);
+            Site.Exec("INSERT INTO NATIONALITY VALUES (@p0, 'Proxyland', 'بلد')", strNo);
+            Site.Exec("INSERT INTO EMPLOYEES (EMP_NO, EMP_FULL_NAME, TITLE_NO, HIRE_DATE) VALUES (@p0, 'Pia Roe', @p0, @p1)", strNo, DateTime.Today.AddYears(-2));
+
+            SameThroughFront("/Employees/GetTitles.svc/GetMember", "{\"TitNo\":\"" + strNo + "\"}");
+            SameThroughFront("/Employees/GetNationality.svc/GetMember", "{\"TitNo\":\"" + strNo + "\"}");
+            SameThroughFront("/Employees/EmployeeData.svc/EmpDetail", "{\"EmpNo\":\"" + strNo + "\",\"EmpPicMode\":\"1\"}");
+            Assert.Equal("Proxyland", (string)Site.Post("/Employees/GetNationality.svc/GetMember", "{\"TitNo\":\"" + strNo + "\"}", Site.Front)[0]["TITLE_DCSR"]);
+            var emp = Site.Post("/Employees/EmployeeData.svc/EmpDetail", "{\"EmpNo\":\"" + strNo + "\",\"EmpPicMode\":\"1\"}", Site.Front)[0];
+            Assert.Equal("Pia Roe", (string)emp["FullName"]);
+            Assert.Equal("Proxy Title", (string)emp["TitleDescEN"]);
         }
     }
 }

@@ -33,7 +33,7 @@ namespace AlmeLia.Employees
                 if (SecurityHelper.IsSiteProxy(SecurityHelper.ServiceType.EmployeeData, ref pURL))
                 {
                     SecurityHelper objSecHelp = new SecurityHelper();
-                    string strResponse = objSecHelp.GetData(pURL + "/EmployeeData", objEmpDetail);
+                    string strResponse = objSecHelp.GetData(pURL + "/CardsHandler.svc/EmpDetail", objEmpDetail);
                     objResp = (List<CardsInfoResp>)objSecHelp.GetObject(strResponse, typeof(List<CardsInfoResp>));
                 }
                 else

@@ -31,7 +31,7 @@ namespace AlmeLia.Employees
                 if (SecurityHelper.IsSiteProxy(SecurityHelper.ServiceType.EmployeeData, ref pURL))
                 {
                     SecurityHelper objSecHelp = new SecurityHelper();
-                    string strResponse = objSecHelp.GetData(pURL + "/EmployeeData", objEmpDetail);
+                    string strResponse = objSecHelp.GetData(pURL + "/GetCardsData.svc/EmpDetail", objEmpDetail);
                     objResp = (List<GetCardsInfoResp>)objSecHelp.GetObject(strResponse, typeof(List<GetCardsInfoResp>));
                 }
                 else

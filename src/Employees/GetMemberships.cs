@@ -51,12 +51,12 @@ namespace AlmeLia.Employees
             if (!bError)
             {
                 // When a proxy site is configured, the request goes to strServiceSite +
-                // "/EmployeeData" and the response text is deserialized into the list. This branch
+                // "/GetMemberships.svc/GetMember" and the response text is deserialized into the list. This branch
                 // has no catch here, so its exceptions leave the method.
                 if (SecurityHelper.IsSiteProxy(SecurityHelper.ServiceType.EmployeeData, ref strServiceSite))
                 {
                     SecurityHelper _objSecurityHelper = new SecurityHelper();
-                    String responseString = _objSecurityHelper.GetData(strServiceSite+"/EmployeeData", objEmpDetail);
+                    String responseString = _objSecurityHelper.GetData(strServiceSite+"/GetMemberships.svc/GetMember", objEmpDetail);
                     objEmpDetailResp = (List<EmpDetailAdv>)_objSecurityHelper.GetObject(responseString, typeof(List<EmpDetailAdv>));
                 }
                 else
@@ -124,7 +124,7 @@ namespace AlmeLia.Employees
                 if (SecurityHelper.IsSiteProxy(SecurityHelper.ServiceType.EmployeeData, ref strServiceSite))
                 {
                     SecurityHelper _objSecurityHelper = new SecurityHelper();
-                    String responseString = _objSecurityHelper.GetData(strServiceSite + "/EmployeeData", objEmpDetail);
+                    String responseString = _objSecurityHelper.GetData(strServiceSite + "/GetMemberships.svc/GetEmpCard", objEmpDetail);
                     objEmpDetailResp = (List<GetCardsInfoResp>)_objSecurityHelper.GetObject(responseString, typeof(List<GetCardsInfoResp>));
                 }
                 else
@@ -189,7 +189,7 @@ namespace AlmeLia.Employees
                 if (SecurityHelper.IsSiteProxy(SecurityHelper.ServiceType.EmployeeData, ref strServiceSite))
                 {
                     SecurityHelper _objSecurityHelper = new SecurityHelper();
-                    String responseString = _objSecurityHelper.GetData(strServiceSite + "/EmployeeData", objEmpDetail);
+                    String responseString = _objSecurityHelper.GetData(strServiceSite + "/GetMemberships.svc/GetHistEmpCard", objEmpDetail);
                     objEmpDetailResp = (List<GetCardsInfoResp>)_objSecurityHelper.GetObject(responseString, typeof(List<GetCardsInfoResp>));
                 }
                 else
@@ -251,11 +251,11 @@ namespace AlmeLia.Employees
 
             if (!bError)
             {
-                // Forwarded requests post to the same "/EmployeeData" path as the other endpoints.
+                // Forwarded requests post to this operation on the active tier.
                 if (SecurityHelper.IsSiteProxy(SecurityHelper.ServiceType.EmployeeData, ref strServiceSite))
                 {
                     SecurityHelper _objSecurityHelper = new SecurityHelper();
-                    String responseString = _objSecurityHelper.GetData(strServiceSite + "/EmployeeData", objEmpDetail);
+                    String responseString = _objSecurityHelper.GetData(strServiceSite + "/GetMemberships.svc/GetNewMembershipDetail", objEmpDetail);
                     objEmpDetailResp = (List<FetchEmployeeRes>)_objSecurityHelper.GetObject(responseString, typeof(List<FetchEmployeeRes>));
                 }
                 else

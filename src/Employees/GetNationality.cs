@@ -58,7 +58,7 @@ namespace AlmeLia.Employees
                 if (SecurityHelper.IsSiteProxy(SecurityHelper.ServiceType.EmployeeData, ref strServiceSite))
                 {
                     SecurityHelper _objSecurityHelper = new SecurityHelper();
-                    String responseString = _objSecurityHelper.GetData(strServiceSite + "/EmployeeData", objEmpDetail);
+                    String responseString = _objSecurityHelper.GetData(strServiceSite + "/GetNationality.svc/GetMember", objEmpDetail);
                     objEmpDetailResp = (List<TitleResp>)_objSecurityHelper.GetObject(responseString, typeof(List<TitleResp>));
                 }
                 else

@@ -48,7 +48,7 @@ namespace AlmeLia.Employees
                 if (SecurityHelper.IsSiteProxy(SecurityHelper.ServiceType.EmployeeData, ref strServiceSite))
                 {
                     SecurityHelper _objSecurityHelper = new SecurityHelper();
-                    String responseString = _objSecurityHelper.GetData(strServiceSite + "/EmployeeData", objEmpDetail);
+                    String responseString = _objSecurityHelper.GetData(strServiceSite + "/GetTitles.svc/GetMember", objEmpDetail);
                     objEmpDetailResp = (List<TitleResp>)_objSecurityHelper.GetObject(responseString, typeof(List<TitleResp>));
                 }
                 else

@@ -38,7 +38,7 @@ namespace AlmeLia.Employees
                 {
                     //Call Site Service
                     SecurityHelper objSec = new SecurityHelper();
-                    string szNewData = objSec.GetData(szSiteURL + "/EmployeeData", objEmpDetail);
+                    string szNewData = objSec.GetData(szSiteURL + "/SaveMembers.svc/SaveMember", objEmpDetail);
                     objresplist = (List<ResponseInfo.SaveMembersResp>)objSec.GetObject(szNewData, typeof(List<ResponseInfo.SaveMembersResp>));
                 }
                 else
