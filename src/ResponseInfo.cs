@@ -605,6 +605,9 @@ namespace AlmeLia
 
             [DataMember]
             public string Remarks { get; set; }
+
+            [DataMember]
+            public ErrorDetails ErrorDetail { get; set; }
         }
     }
 }

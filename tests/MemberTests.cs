@@ -8,12 +8,16 @@ namespace AlmeLia.Tests
     {
         static readonly byte[] Photo = { 0xFF, 0xD8, 0xFF, 0xE0, 0x10, 0x20, 0x30 };
 
-        static string Save(string strMid, string strPdv, string strFields)
+        static string Save(string strMid, string strPdv, string strFields, string strUser = "admin")
         {
-            string strXml = "<RECORDS><REC><MID>" + strMid + "</MID><PDV_ID>" + strPdv + "</PDV_ID>" + strFields + "</REC></RECORDS>";
+            return (string)SaveRecords("<REC><MID>" + strMid + "</MID><PDV_ID>" + strPdv + "</PDV_ID>" + strFields + "</REC>", strUser)["Result"];
+        }
+
+        static System.Text.Json.Nodes.JsonNode SaveRecords(string strRecords, string strUser = "admin")
+        {
             var resp = Site.Post("/Employees/SaveMembers.svc/SaveMember",
-                "{\"UserID\":\"admin\",\"PassCode\":\"p\",\"Type\":\"1\",\"XML\":\"" + strXml + "\"}").AsArray();
-            return (string)resp.Single()["Result"];
+                "{\"UserID\":\"" + strUser + "\",\"PassCode\":\"p\",\"Type\":\"1\",\"XML\":\"<RECORDS>" + strRecords + "</RECORDS>\"}").AsArray();
+            return resp.Single();
         }
 
         static System.Text.Json.Nodes.JsonArray Members(string strMid, string strSync)
@@ -57,7 +61,35 @@ namespace AlmeLia.Tests
         }
 
         [Fact]
-        public void NullBodyAndBadXmlAnswerTheirErrors()
+        public void QuotesInTheRecordAreStoredAsSentWithThePhotoAndTheDelete()
+        {
+            string strMid = Site.NewKey("M"), strPdv = Site.NewKey("P") + "'1";
+            string strFields = "<FNAME>Pat</FNAME><EMCNT>Pat O'Neil</EMCNT><IMAGE>" + Convert.ToBase64String(Photo) + "</IMAGE>";
+
+            Assert.Equal(strMid + ":" + strPdv + ",", Save(strMid, strPdv, strFields, "o'neil"));
+            var member = Members(strMid, "3").Single();
+            Assert.Equal(strPdv, (string)member["EMP_NO"]);
+            Assert.Equal("Pat O'Neil", (string)member["EM_CNT"]);
+            Assert.Equal(Photo, (byte[])Site.Scalar("SELECT D.DMS_DOCDATA FROM DOCUMENTS_DOC D JOIN DMSDOCINFO I ON I.DOCID = D.DMS_DOCNO WHERE I.REQNO = @p0", strPdv));
+
+            Assert.Equal(strMid + ":" + strPdv + ",", Save(strMid, strPdv, "<IS_DEL>1</IS_DEL>", "d'souza"));
+            Assert.Equal("1", (string)Members(strMid, "3").Single()["IS_DEL"]);
+            Assert.Equal("d'souza", (string)Site.Scalar("SELECT USER_ID FROM GYM_MEMBERS WHERE PDV_ID = @p0", strPdv));
+        }
+
+        [Fact]
+        public void EveryRecordOfTheRequestIsAnswered()
+        {
+            string strMid = Site.NewKey("M"), strFirst = Site.NewKey("P"), strSecond = Site.NewKey("P");
+
+            var resp = SaveRecords("<REC><MID>" + strMid + "</MID><PDV_ID>" + strFirst + "</PDV_ID><FNAME>Al</FNAME></REC>"
+                + "<REC><MID>" + strMid + "</MID><PDV_ID>" + strSecond + "</PDV_ID><FNAME>Bo</FNAME></REC>");
+            Assert.Equal(strMid + ":" + strFirst + "," + strMid + ":" + strSecond + ",", (string)resp["Result"]);
+            Assert.Equal(2, Members(strMid, "3").Count);
+        }
+
+        [Fact]
+        public void NullBodyBadXmlAndFailedRecordAnswerTheirErrors()
         {
             var resp = Site.Post("/Employees/SaveMembers.svc/SaveMember", "null").AsArray().Single();
             Assert.Equal(2, (int)resp["ErrorDetail"]["ErrorCode"]);
@@ -68,6 +100,11 @@ namespace AlmeLia.Tests
             Assert.Equal(1, (int)resp["ErrorDetail"]["ErrorCode"]);
             Assert.Equal(1, (int)resp["ErrorDetail"]["nErrorType"]);
             Assert.False(string.IsNullOrEmpty((string)resp["ErrorDetail"]["ErrorDesc"]));
+
+            // An ID longer than its column: the database refuses the record.
+            resp = SaveRecords("<REC><MID>M1</MID><PDV_ID>" + Site.NewKey("P") + Site.NewKey("P") + Site.NewKey("P") + "</PDV_ID></REC>");
+            Assert.Equal(1, (int)resp["ErrorDetail"]["ErrorCode"]);
+            Assert.Contains("PDV_ID", (string)resp["ErrorDetail"]["ErrorDesc"]);
         }
     }
 }

@@ -50,6 +50,17 @@ namespace AlmeLia.Tests
             var emp = Site.Post("/Employees/EmployeeData.svc/EmpDetail", "{\"EmpNo\":\"" + strNo + "\",\"EmpPicMode\":\"1\"}", Site.Front)[0];
             Assert.Equal("Pia Roe", (string)emp["FullName"]);
             Assert.Equal("Proxy Title", (string)emp["TitleDescEN"]);
+
+            string strCardEmp = CardTests.IssueCard(out string strOrgNo);
+            Site.Exec("INSERT INTO EMP_CARDS_HISTORY (CARD_NO, EMP_NO, CARD_NO_ORG, STATUS) VALUES ('H1', @p0, @p1, '1')", strCardEmp, strOrgNo);
+            SameThroughFront("/Employees/GetMemberships.svc/GetEmpCard", "{\"EmpNo\":\"" + strCardEmp + "\"}");
+            SameThroughFront("/Employees/GetMemberships.svc/GetHistEmpCard", "{\"EmpNo\":\"" + strCardEmp + "\"}");
+            Assert.Equal("H1", (string)Site.Post("/Employees/GetMemberships.svc/GetHistEmpCard", "{\"EmpNo\":\"" + strCardEmp + "\"}", Site.Front)[0]["CardNo"]);
+
+            string strSaved = Site.NewKey("E");
+            var saved = Site.Post("/Employees/EmployeeData.svc/SaveEmployee", "{\"EmpNo\":\"" + strSaved + "\",\"FirstNameEn\":\"Fay\"}", Site.Front);
+            Assert.Equal("Success", (string)saved[0]["Result"]);
+            Assert.Equal("Fay", (string)Site.Scalar("SELECT FIRST_NAME_EN FROM EMPLOYEES WHERE EMP_NO = @p0", strSaved));
         }
     }
 }

@@ -69,7 +69,7 @@ namespace AlmeLia.Employees
             {
                 objResp.Return = "0:" + e.Message.ToString();
                 objEmpDtlList.Add(objResp);
-               
+                return;
             }
             
 
@@ -359,7 +359,8 @@ namespace AlmeLia.Employees
                 catch (Exception e)
                 {
 
-                    dbaccess.RollBackTransaction();
+                    if (dbaccess != null)
+                        dbaccess.RollBackTransaction();
                     Is_Valid = "False";
                     objResp.Return = "0:" + e.Message.ToString();
                     objEmpDtlList.Add(objResp);
@@ -367,8 +368,11 @@ namespace AlmeLia.Employees
             }
             finally
             {
-                dbaccess.Dispose();
-                dbaccess.CleanUp();
+                if (dbaccess != null)
+                {
+                    dbaccess.Dispose();
+                    dbaccess.CleanUp();
+                }
             }
 
         }        

@@ -92,14 +92,15 @@ namespace AlmeLia.Employees
             }
             finally
             {
-                objRS.Close();
+                if (objRS != null)
+                    objRS.Close();
 
             }
         }
 
         public void SaveEmployee(ref RequestInfo.SaveEmployee objSaveEmp, ref List<ResponseInfo.SaveEmployee> objSaveEmplList)
         {
-            ResponseInfo.SaveEmployee objRes = null;
+            ResponseInfo.SaveEmployee objRes = new ResponseInfo.SaveEmployee();
 
             ServiceHelper objService = new ServiceHelper();
             int nDBEng = ServiceHelper.GetDBEngine();
@@ -136,7 +137,13 @@ namespace AlmeLia.Employees
             }
             catch (Exception ex)
             {
-               
+                HttpContext.Current.Trace.Write("SaveEmployee : Check_Emp : Exception =" + ex.ToString());
+                throw ex;
+            }
+            finally
+            {
+                if (objRS1 != null)
+                    objRS1.Close();
             }
 
             try
@@ -189,8 +196,11 @@ namespace AlmeLia.Employees
             }
             finally
             {
-                dataObj.Dispose();
-                dataObj.CleanUp();
+                if (dataObj != null)
+                {
+                    dataObj.Dispose();
+                    dataObj.CleanUp();
+                }
                 objSaveEmplList.Add(objRes);
             }
         }

@@ -61,7 +61,8 @@ namespace AlmeLia.Employees
                 }
                 finally
                 {
-                    objReader.Close();
+                    if (objReader != null)
+                        objReader.Close();
 
                 }
         }        

@@ -237,8 +237,8 @@ namespace AlmeLia.Employees
             #region "Validations"
 
 
-            // No ErrorDetail is set here or in the catch below. Both a null request and a failure
-            // return one item with default field values.
+            // No ErrorDetail is set here: a null request returns one item with default field
+            // values. A failure returns one such item with ErrorDetail 1/1 and the message.
             if (objEmpDetail == null)
             {
                 EmpDtlAdv = new FetchEmployeeRes();
@@ -266,11 +266,11 @@ namespace AlmeLia.Employees
                         _GetMember.GetNewMembershipDetail(ref objEmpDetail, ref objEmpDetailResp);
 
                     }
-                    catch (System.Exception)
+                    catch (System.Exception Ex)
                     {
-                        // The exception is not reported. Any partial list is replaced by the one
-                        // default item.
+                        // Any partial list is replaced by the one default item carrying the error.
                         objEmpDetailResp = new List<FetchEmployeeRes>();
+                        EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, Ex.Message);
                         objEmpDetailResp.Add(EmpDtlAdv);
                     }
                 }

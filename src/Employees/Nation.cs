@@ -69,7 +69,8 @@ namespace AlmeLia.Employees
             }
             finally
             {
-                objRS.Close();
+                if (objRS != null)
+                    objRS.Close();
 
             }
         }

@@ -65,6 +65,7 @@ namespace AlmeLia.Employees
                         XmlNode objMasterNode = objMDoc.DocumentElement;
                         bool bIsUpdated = false;
                         string szDocID = "";
+                        string szResults = "";
                         XmlNodeList objMemberdetail = objMasterNode.SelectNodes("/RECORDS/REC");
                         iNoOfLogs = objMemberdetail.Count;
                         if (iNoOfLogs > 0)
@@ -199,35 +200,36 @@ namespace AlmeLia.Employees
 
 
 
-                                    strQry = strQry.Replace("%PDVID%", strADRESSID);
-                                    strQry = strQry.Replace("%M_ID%", strMemberID);
-                                    strQry = strQry.Replace("%FNAME%", strFirstName);
-                                    strQry = strQry.Replace("%LNAME%", strLastName);
-                                    strQry = strQry.Replace("%POS%", strPosition);
-                                    strQry = strQry.Replace("%ADR%", strAddress);
-                                    strQry = strQry.Replace("%GENDER%", strGender);
-                                    strQry = strQry.Replace("%PHONE%", strPhone);
-                                    strQry = strQry.Replace("%MOBILE%", strMobile);
-                                    strQry = strQry.Replace("%EMAIL%", strEmail);
-                                    strQry = strQry.Replace("%BDATE%", strBirthDate);
-                                    strQry = strQry.Replace("%IP%", "");
-                                    strQry = strQry.Replace("%NAT%", strNationality);
-                                    strQry = strQry.Replace("%UserID%", objEmpDetail.UserID);
-                                    strQry = strQry.Replace("%ISDEL%", strRpIsdel);
-                                    if ((strEmpRef != null) && (strEmpRef != ""))
-                                        strQry = strQry.Replace("%ISPHOTO%", "1");
-                                    else
-                                        strQry = strQry.Replace("%ISPHOTO%", "0");
-                                    strQry = strQry.Replace("%EMCONTACT%", strContactPersonName);
-                                    strQry = strQry.Replace("%EMPHONE%", strContactPersonTpNo);
-                                    strQry = strQry.Replace("%REASON%", reason);
-                                    strQry = strQry.Replace("%OTHER%", other);
-                                    strQry = strQry.Replace("%MED%", med);
-                                    strQry = strQry.Replace("%SUFFER%", suffer);
-                                    strQry = strQry.Replace("%PREVENT%", prevent);
-                                    strQry = strQry.Replace("%BACK%", back);
-
                                     OleDbCommand objComand = new OleDbCommand(strQry);
+                                    objComand.Parameters.Add("@PDVID", OleDbType.VarChar).Value = strADRESSID;
+                                    objComand.Parameters.Add("@M_ID", OleDbType.VarChar).Value = strMemberID;
+                                    objComand.Parameters.Add("@FNAME", OleDbType.VarChar).Value = strFirstName;
+                                    objComand.Parameters.Add("@LNAME", OleDbType.VarChar).Value = strLastName;
+                                    objComand.Parameters.Add("@POS", OleDbType.VarChar).Value = strPosition;
+                                    objComand.Parameters.Add("@ADR", OleDbType.VarChar).Value = strAddress;
+                                    objComand.Parameters.Add("@GENDER", OleDbType.VarChar).Value = strGender;
+                                    objComand.Parameters.Add("@PHONE", OleDbType.VarChar).Value = strPhone;
+                                    objComand.Parameters.Add("@MOBILE", OleDbType.VarChar).Value = strMobile;
+                                    objComand.Parameters.Add("@EMAIL", OleDbType.VarChar).Value = strEmail;
+                                    objComand.Parameters.Add("@BDATE", OleDbType.VarChar).Value = strBirthDate;
+                                    objComand.Parameters.Add("@IP", OleDbType.VarChar).Value = "";
+                                    objComand.Parameters.Add("@NAT", OleDbType.VarChar).Value = strNationality;
+                                    objComand.Parameters.Add("@UserID", OleDbType.VarChar).Value = objEmpDetail.UserID;
+                                    objComand.Parameters.Add("@ISDEL", OleDbType.VarChar).Value = strRpIsdel;
+                                    if ((strEmpRef != null) && (strEmpRef != ""))
+                                        objComand.Parameters.Add("@ISPHOTO", OleDbType.VarChar).Value = "1";
+                                    else
+                                        objComand.Parameters.Add("@ISPHOTO", OleDbType.VarChar).Value = "0";
+                                    objComand.Parameters.Add("@EMCONTACT", OleDbType.VarChar).Value = strContactPersonName;
+                                    objComand.Parameters.Add("@EMPHONE", OleDbType.VarChar).Value = strContactPersonTpNo;
+                                    objComand.Parameters.Add("@REASON", OleDbType.VarChar).Value = reason;
+                                    objComand.Parameters.Add("@OTHER", OleDbType.VarChar).Value = other;
+                                    objComand.Parameters.Add("@MED", OleDbType.VarChar).Value = med;
+                                    objComand.Parameters.Add("@SUFFER", OleDbType.VarChar).Value = suffer;
+                                    objComand.Parameters.Add("@PREVENT", OleDbType.VarChar).Value = prevent;
+                                    objComand.Parameters.Add("@BACK", OleDbType.VarChar).Value = back;
+                                    objComand.Parameters.Add("@PDVID", OleDbType.VarChar).Value = strADRESSID;
+
                                     int iDbEngine, iCacheDuration;
                                     string szCachType, szConnect, szPDVPicPhysical, szPDVPicMode, szPDVPicExt;
                                     iDbEngine = ServiceHelper.GetDBEngine();
@@ -243,7 +245,6 @@ namespace AlmeLia.Employees
                                     conOleDb = new OleDbConnection(szConnect);
                                     conOleDb.Open();
                                     objComand.Connection = conOleDb;
-                                    string szResults = "";
                                     string szPhyLocation = "";
                                     try
                                     {
@@ -291,6 +292,7 @@ namespace AlmeLia.Employees
 
                                                 bIsUpdated = false;
                                                 ArrayList commandList = new ArrayList();
+                                                ArrayList valueList = new ArrayList();
                                                 string szCommand = "";
                                                 string szApplID = "10";
                                                 string szNewRefNo = strADRESSID;
@@ -302,20 +304,19 @@ namespace AlmeLia.Employees
 
                                                 if (szApplID == "10")
                                                 {
-                                                    szCommand = "DELETE FROM DOCUMENTS_DOC WHERE DMS_DOCNO IN (SELECT DOCID FROM DMSDOCINFO WHERE REQNO = '%2%' AND APPID = '%9%')";
-                                                    szCommand = szCommand.Replace("%2%", szNewRefNo);
+                                                    szCommand = "DELETE FROM DOCUMENTS_DOC WHERE DMS_DOCNO IN (SELECT DOCID FROM DMSDOCINFO WHERE REQNO = ? AND APPID = '%9%')";
+                                                    valueList.Add(new object[] { szNewRefNo });
                                                     szCommand = szCommand.Replace("%9%", szApplID);
                                                     commandList.Add(szCommand);
 
-                                                    szCommand = "DELETE FROM DMSDOCINFO WHERE REQNO = '%2%' AND APPID = '%9%'";
-                                                    szCommand = szCommand.Replace("%2%", szNewRefNo);
+                                                    szCommand = "DELETE FROM DMSDOCINFO WHERE REQNO = ? AND APPID = '%9%'";
+                                                    valueList.Add(new object[] { szNewRefNo });
                                                     szCommand = szCommand.Replace("%9%", szApplID);
                                                     commandList.Add(szCommand);
                                                 }
 
                                                 szCommand = objServiceHelper.GetSQLFromXML("INSERT_DOC_INFO");
-                                                szCommand = szCommand.Replace("%2%", szNewRefNo);
-                                                szCommand = szCommand.Replace("%3%", szNewRefNo);
+                                                valueList.Add(new object[] { szNewRefNo, szNewRefNo });
                                                 szCommand = szCommand.Replace("%4%", ustrPath);
                                                 szCommand = szCommand.Replace("%5%", ustrDocId);
                                                 szCommand = szCommand.Replace("%6%", "");
@@ -338,32 +339,44 @@ namespace AlmeLia.Employees
                                                             System.Web.HttpContext.Current.Trace.Warn("Doc ID : " + szDocID + " -- iAttendance FileUpload");
                                                         }
                                                         szCommand = commandList[i].ToString().Replace("%1%", szDocID);
-                                                        objDbAccess.ExecCommand(szCommand);
+                                                        objDbAccess.ExecCommand(szCommand, (object[])valueList[i]);
                                                     }
                                                     objDbAccess.CommitTranaction();
+                                                    bIsUpdated = true;
                                                 }
                                                 catch (Exception e)
                                                 {
-                                                    objDbAccess.RollBackTransaction();
+                                                    if (objDbAccess != null)
+                                                        objDbAccess.RollBackTransaction();
                                                     System.Web.HttpContext.Current.Trace.Warn("Exception : " + e.ToString() + " -- iAttendance FileUpload");
                                                     throw e;
                                                 }
                                                 finally
                                                 {
-                                                    objDbAccess.Dispose();
-                                                    //Insert into Prod Connection HR
-                                                    szCommand = "INSERT INTO DOCUMENTS_DOC(DMS_DOCNO, DMS_DOCDATA,THUMB_DMS_DOCDATA) VALUES(?,?,?)";
-                                                    System.Web.HttpContext.Current.Trace.Warn("Insert Image Binary : " + szCommand + " -- HR FileUpload");
-                                                    System.Web.HttpContext.Current.Trace.Warn("DocID : " + szDocID + " -- HR FileUpload");
-                                                    OleDbConnection conOleDb1 = new OleDbConnection(szConnect);
-                                                    OleDbCommand cmdOleDb = new OleDbCommand(szCommand, conOleDb1);
-                                                    cmdOleDb.Parameters.Add("@DMS_DOCNO", OleDbType.Decimal).Value = Convert.ToInt32(szDocID);
-                                                    cmdOleDb.Parameters.Add("@DMS_DOCDATA", OleDbType.Binary, Convert.ToInt32(bytes.Length)).Value = bytes;
-                                                    cmdOleDb.Parameters.Add("@THUMB_DMS_DOCDATA", OleDbType.Binary, Convert.ToInt32(bytes.Length)).Value = bytes;
+                                                    if (objDbAccess != null)
+                                                        objDbAccess.Dispose();
+                                                    //Insert into Prod Connection HR, once the document row is committed
+                                                    if (bIsUpdated)
+                                                    {
+                                                        szCommand = "INSERT INTO DOCUMENTS_DOC(DMS_DOCNO, DMS_DOCDATA,THUMB_DMS_DOCDATA) VALUES(?,?,?)";
+                                                        System.Web.HttpContext.Current.Trace.Warn("Insert Image Binary : " + szCommand + " -- HR FileUpload");
+                                                        System.Web.HttpContext.Current.Trace.Warn("DocID : " + szDocID + " -- HR FileUpload");
+                                                        OleDbConnection conOleDb1 = new OleDbConnection(szConnect);
+                                                        OleDbCommand cmdOleDb = new OleDbCommand(szCommand, conOleDb1);
+                                                        cmdOleDb.Parameters.Add("@DMS_DOCNO", OleDbType.Decimal).Value = Convert.ToInt32(szDocID);
+                                                        cmdOleDb.Parameters.Add("@DMS_DOCDATA", OleDbType.Binary, Convert.ToInt32(bytes.Length)).Value = bytes;
+                                                        cmdOleDb.Parameters.Add("@THUMB_DMS_DOCDATA", OleDbType.Binary, Convert.ToInt32(bytes.Length)).Value = bytes;
 
-                                                    conOleDb1.Open();
-                                                    cmdOleDb.ExecuteNonQuery();
-                                                    conOleDb1.Close();
+                                                        conOleDb1.Open();
+                                                        try
+                                                        {
+                                                            cmdOleDb.ExecuteNonQuery();
+                                                        }
+                                                        finally
+                                                        {
+                                                            conOleDb1.Close();
+                                                        }
+                                                    }
                                                 }
                                             }
                                         }
@@ -372,9 +385,9 @@ namespace AlmeLia.Employees
                                             if (strADRESSID != "")
                                             {
                                                 strQry = objServiceHelper.GetSQLFromXML("DELETE_GYM");
-                                                strQry = strQry.Replace("%1", strADRESSID);
-                                                strQry = strQry.Replace("%USERID%", objEmpDetail.UserID);
                                                 objComand = new OleDbCommand(strQry);
+                                                objComand.Parameters.Add("@USERID", OleDbType.VarChar).Value = objEmpDetail.UserID;
+                                                objComand.Parameters.Add("@1", OleDbType.VarChar).Value = strADRESSID;
                                                 objComand.Connection = conOleDb;
                                                 objComand.ExecuteNonQuery();
 
@@ -389,6 +402,7 @@ namespace AlmeLia.Employees
                                     catch (Exception ex)
                                     {
                                         ex.ToString();
+                                        throw;
                                     }
                                     finally
                                     {
@@ -398,6 +412,7 @@ namespace AlmeLia.Employees
                             }
                             catch (Exception ex)
                             {
+                                throw;
                             }
                         }
                     }

@@ -151,10 +151,17 @@ namespace OA.DB
             m_objTrans = null;
         }
 
-        public int ExecCommand(string strSQL)
+        /// <summary>
+        /// Runs strSQL; its ? markers take arrValues in order.
+        /// </summary>
+        public int ExecCommand(string strSQL, params object[] arrValues)
         {
             using (MySqlCommand objCmd = new MySqlCommand(strSQL, m_objConn, m_objTrans))
+            {
+                foreach (object objValue in arrValues)
+                    objCmd.Parameters.Add(new MySqlParameter { Value = objValue });
                 return objCmd.ExecuteNonQuery();
+            }
         }
 
         /// <summary>

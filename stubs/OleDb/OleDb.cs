@@ -11,7 +11,8 @@ namespace System.Data.OleDb
     public enum OleDbType
     {
         Decimal,
-        Binary
+        Binary,
+        VarChar
     }
 
     public class OleDbConnection
