@@ -40,5 +40,16 @@ namespace AlmeLia.Tests
             Assert.Equal(6, (int)user["ErrorDetail"]["ErrorCode"]);
             Assert.Null((string)user["EmpNo"]);
         }
+
+        [Fact]
+        public void EmptyFieldsAndNullBodyAnswerTheirErrors()
+        {
+            string strLogin = MakeUser(Site.NewKey("E"));
+
+            var user = Site.Post("/Common/AuthSvc.svc/Authenticate", "{\"UserID\":\"" + strLogin + "\",\"PassCode\":\"secret\",\"DeviceID\":\"\"}");
+            Assert.Equal(5, (int)user["ErrorDetail"]["ErrorCode"]);
+            Assert.Null((string)user["EmpNo"]);
+            Assert.Equal(2, (int)Site.Post("/Common/AuthSvc.svc/Authenticate", "null")["ErrorDetail"]["ErrorCode"]);
+        }
     }
 }

@@ -20,12 +20,31 @@ namespace AlmeLia.Tests
             Assert.Equal("Person 3", (string)items[1]["EMP_FULL_NAME"]);
         }
 
-        [Fact]
-        public void UnknownSelectorKeyAnswersEmptyText()
+        static JsonNode SelectorError(string strBody)
         {
-            var answer = Site.Post("/Common/SelectorSvc.svc/GetSelectorInfo",
-                "{\"AppId\":\"HR\",\"FormId\":\"NONE\",\"ControlId\":\"c1\",\"selID\":\"1\",\"PageNo\":1,\"PageSize\":2}");
-            Assert.Equal("", (string)answer);
+            return JsonNode.Parse((string)Site.Post("/Common/SelectorSvc.svc/GetSelectorInfo", strBody))["ErrorDetail"];
+        }
+
+        [Fact]
+        public void SelectorAnswersInvalidInputAndAnUnknownKeyWithTheirErrors()
+        {
+            Assert.Equal(2, (int)SelectorError("null")["ErrorCode"]);
+            var error = SelectorError("{\"AppId\":\"\",\"FormId\":\"EMP\",\"ControlId\":\"c1\",\"selID\":\"1\",\"PageNo\":1,\"PageSize\":2}");
+            Assert.Equal(3, (int)error["ErrorCode"]);
+            Assert.Equal("Invalid App ID", (string)error["ErrorDesc"]);
+
+            error = SelectorError("{\"AppId\":\"HR\",\"FormId\":\"NONE\",\"ControlId\":\"c1\",\"selID\":\"1\",\"PageNo\":1,\"PageSize\":2}");
+            Assert.Equal(1, (int)error["ErrorCode"]);
+            Assert.Equal(1, (int)error["nErrorType"]);
+        }
+
+        [Fact]
+        public void DropDownAnswersInvalidInputWithItsError()
+        {
+            var item = Site.Post("/Common/SelectorSvc.svc/GetDDL", "{\"FormId\":\"EMP\",\"ControlId\":\"NAT\",\"DDLID\":\"\",\"Lang\":\"EN\"}").AsArray().Single();
+            Assert.Equal(3, (int)item["ErrorDetail"]["ErrorCode"]);
+            Assert.Equal("Invalid DDL ID", (string)item["ErrorDetail"]["ErrorDesc"]);
+            Assert.Equal(2, (int)Site.Post("/Common/SelectorSvc.svc/GetDDL", "null").AsArray().Single()["ErrorDetail"]["ErrorCode"]);
         }
 
         [Fact]

@@ -46,8 +46,11 @@ namespace AlmeLia.Common
                 }
             }
 
-            objResp.ErrorDetail = ServiceHelper.SetErrorDetails(0, 0, "Success");
-            bError = true;
+            if (objResp.ErrorDetail == null)
+            {
+                objResp.ErrorDetail = ServiceHelper.SetErrorDetails(0, 0, "Success");
+                bError = true;
+            }
 
 
             if (bError)
@@ -68,7 +71,7 @@ namespace AlmeLia.Common
                             System.Web.HttpContext.Current.Trace.Write("Dummy Atuhenticate");
                             //Dummy Return
                             objResp.EmpNo = "99991";
-                            objResp.FullName = "Test User Arabic";
+                            objResp.FullNameAR = "Test User Arabic";
                             objResp.FullName = "Test User English";
                             objResp.BranchNo = "01";
                             objResp.BusnsUnitNo = "01";

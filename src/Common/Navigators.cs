@@ -80,7 +80,8 @@ namespace AlmeLia.Common
             }
             finally
             {
-                objRS.Close();
+                if (objRS != null)
+                    objRS.Close();
 
             }
         }
@@ -131,7 +132,8 @@ namespace AlmeLia.Common
             }
             finally
             {
-                objRS.Close();
+                if (objRS != null)
+                    objRS.Close();
 
             }
         }
@@ -208,7 +210,8 @@ namespace AlmeLia.Common
             }
             finally
             {
-                objRS.Close();
+                if (objRS != null)
+                    objRS.Close();
 
             }
         }
@@ -258,7 +261,8 @@ namespace AlmeLia.Common
             }
             finally
             {
-                objRS.Close();
+                if (objRS != null)
+                    objRS.Close();
 
             }
         }

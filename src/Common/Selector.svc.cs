@@ -44,6 +44,7 @@ namespace AlmeLia.Common
 
             dbEngine = ServiceHelper.GetDBEngine();
             connection = ServiceHelper.GetHRConnectionString();
+            DBReader objReader = null;
 
             try
             {
@@ -53,7 +54,7 @@ namespace AlmeLia.Common
                 strSQL = strSQL.Replace("%S2", SqlText(objSelector.Subs2));
                 strSQL = strSQL.Replace("%S3", SqlText(objSelector.Subs3));
                 strSQL = strSQL.Replace("%S4", SqlText(objSelector.Subs4));
-                DBReader objReader = new DBReader(dbEngine, connection, strSQL, 0, true, objSelector.PageNo, objSelector.PageSize);
+                objReader = new DBReader(dbEngine, connection, strSQL, 0, true, objSelector.PageNo, objSelector.PageSize);
 
                 int pagesCount = objReader.Pages;
                 int iCols = objReader.FieldCount;
@@ -76,13 +77,16 @@ namespace AlmeLia.Common
                     obj.Add(HashData1);
                 }
 
-                objReader.Close();
-
                 Json = JsonConvert.SerializeObject(obj, new JsonSerializerSettings { Formatting = Newtonsoft.Json.Formatting.None });
             }
             catch (Exception ex)
             {
                 throw ex;
+            }
+            finally
+            {
+                if (objReader != null)
+                    objReader.Close();
             }
 
             return strResult;
@@ -108,7 +112,7 @@ namespace AlmeLia.Common
 
             dbEngine = ServiceHelper.GetDBEngine();
             connection = ServiceHelper.GetHRConnectionString();
-
+            DBReader objReader = null;
 
             try
             {
@@ -117,7 +121,7 @@ namespace AlmeLia.Common
                 strSQL = strSQL.Replace("%USEDBY%", SqlText(objReq.UsedBy));
                 strSQL = strSQL.Replace("%TYPE%", SqlText(objReq.Type));
                 strSQL = strSQL.Replace("%HRDB%", strHRDatabase);
-                DBReader objReader = new DBReader(dbEngine, connection, false, strSQL, 0, null);
+                objReader = new DBReader(dbEngine, connection, false, strSQL, 0, null);
 
                 while (objReader.Read())
                 {
@@ -136,14 +140,15 @@ namespace AlmeLia.Common
 
                     objResp.Add(objddlResp);
                 }
-
-                objReader.Close();
-
-
             }
             catch (Exception ex)
             {
                 throw ex;
+            }
+            finally
+            {
+                if (objReader != null)
+                    objReader.Close();
             }
 
             return strResult;

@@ -7,6 +7,7 @@ namespace AlmeLia.Common
     using System.Collections;
     using static AlmeLia.ResponseInfo;
     using DropDownList = AlmeLia.ResponseInfo.DropDownList;
+    using Newtonsoft.Json;
 
     public class SelectorSvc : ISelectorSvc
     {
@@ -47,6 +48,8 @@ namespace AlmeLia.Common
             }
 
 
+            if (objResp.ErrorDetail != null)
+                return JsonConvert.SerializeObject(objResp);
 
             objResp.ErrorDetail = ServiceHelper.SetErrorDetails(0, 0, "Success");
 
@@ -59,6 +62,7 @@ namespace AlmeLia.Common
             {
                 System.Web.HttpContext.Current.Trace.Write(ex.Message);
                 objResp.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, ex.Message);
+                JSONResponse = JsonConvert.SerializeObject(objResp);
             }
 
             return JSONResponse;
@@ -79,16 +83,23 @@ namespace AlmeLia.Common
             if (objddl == null)
             {
                 obj.ErrorDetail = ServiceHelper.SetErrorDetails(2, 0, "Invalid input JSON");
+                bError = true;
             }
             else
             {
                 if (objddl.DDLID == "")
                 {
                     obj.ErrorDetail = ServiceHelper.SetErrorDetails(3, 0, "Invalid DDL ID");
+                    bError = true;
                 }
 
             }
-           
+            if (bError)
+            {
+                objresp.Add(obj);
+                return objresp;
+            }
+
             obj.ErrorDetail = ServiceHelper.SetErrorDetails(0, 0, "Success");
 
             
