@@ -55,14 +55,14 @@ namespace AlmeLia
         }
 
         /// <summary>
-        /// Sends the response object to the caller
+        /// Makes the response message for the caller; the web method returns it
         /// (This method only sends the wcf object prefix with ".GetData(response)" it does not handles the response_error conditions,
         /// please write code like this "  return serviceHelper.GetJsonString(Obj_ResponseStatus.Response_OK);" in the web method itself
         /// </summary>
         /// <param name="strJson">String rep of object o in WCF web method</param>
-        public static void SendResponse(string strJson)
+        public static System.ServiceModel.Channels.Message SendResponse(string strJson)
         {
-            WebOperationContext.Current.CreateTextResponse(strJson, "application/json; charset=utf-8", Encoding.UTF8);
+            return WebOperationContext.Current.CreateTextResponse(strJson, "application/json; charset=utf-8", Encoding.UTF8);
         }
 
 
@@ -546,6 +546,7 @@ namespace AlmeLia
             string strEmpNo = "";
             string strDeptNo = "";
             int nDbType;
+            DBReader reader = null;
 
             try
             {
@@ -564,7 +565,7 @@ namespace AlmeLia
                 strHRConnectionString = ServiceHelper.GetHRConnectionString();
                 nDbType = ServiceHelper.GetDBEngine();
 
-                DBReader reader = new DBReader(nDbType, strHRConnectionString, false, sSQL, 0, null);
+                reader = new DBReader(nDbType, strHRConnectionString, false, sSQL, 0, null);
 
                 // Only the first matching row is read. When no employee matches, userInfo is left
                 // unchanged and the method still returns "SUCCESS".
@@ -592,12 +593,15 @@ namespace AlmeLia
                     userInfo.BusnsUnitNameAR = reader.GetValue("NAME_AR").ToString();
                     userInfo.BusnsUnitName = reader.GetValue("NAME").ToString();
                 }
-
-                reader.Close();
             }
             catch (System.Exception exp)
             {
                 throw exp;
+            }
+            finally
+            {
+                if (reader != null)
+                    reader.Close();
             }
             return result;
         }
@@ -694,9 +698,10 @@ namespace AlmeLia
                 if (xmlNodeList.Count > 0)
                 {
                     // Only the first element with this tag is used, and only its first child
-                    // node's text. A missing tag yields an empty string.
+                    // node's text. A missing or empty tag yields an empty string.
                     XmlNodeList curNodeList = xmlNodeList.Item(0).ChildNodes;
-                    strTempSql = curNodeList.Item(0).Value;
+                    if (curNodeList.Count > 0)
+                        strTempSql = curNodeList.Item(0).Value;
                 }
 
                 if (strTempSql == null)
@@ -808,7 +813,7 @@ namespace AlmeLia
 
         /// <summary>
         /// Same template loading as GetSQLFromXML, but it reads SelectorXMLFileWithPath. It does no
-        /// date-style, %UPADB% or final ISNULL and nolock rewriting.
+        /// date-style, %UPADB% or final ISNULL and nolock rewriting; %ISNULL% follows the engine.
         /// </summary>
         public string GetSelectorFromXML(string strXmlTagName)
         {
@@ -828,6 +833,11 @@ namespace AlmeLia
                 return "Parameters are not in correct format";
             }
 
+            if (GetDBEngine() == 2 || GetDBEngine() == 4)
+            {
+                strIsNull = "NVL";
+            }
+
             try
             {
 
@@ -840,7 +850,8 @@ namespace AlmeLia
                 if (xmlNodeList.Count > 0)
                 {
                     XmlNodeList curNodeList = xmlNodeList.Item(0).ChildNodes;
-                    strTempSql = curNodeList.Item(0).Value;
+                    if (curNodeList.Count > 0)
+                        strTempSql = curNodeList.Item(0).Value;
                 }
 
                 if (strTempSql == null)
