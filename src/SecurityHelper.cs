@@ -193,14 +193,14 @@ namespace AlmeLia
                     // Doubled quotes are undone first so text that arrives already escaped is not
                     // escaped twice, then it is truncated, then escaped again. For example,
                     // "O''Neil" becomes "O'Neil" and then "O''Neil" again.
-                    szlocal_Remarks = szlocal_Remarks.Replace("''", "'").ToString();
+                    szlocal_Remarks = szlocal_Remarks.Replace("''", "'");
 
                     // Remarks longer than 150 characters are cut to 149. Escaping after the cut
                     // can make the final string longer than that, because each quote doubles.
                     if (szlocal_Remarks.Length > 150)
                         szlocal_Remarks = szlocal_Remarks.Substring(0, 149);
 
-                    szlocal_Remarks = szlocal_Remarks.Replace("'", "''").ToString();
+                    szlocal_Remarks = szlocal_Remarks.Replace("'", "''");
 
                     // Engines 2 and 4 pass the HR schema name and a prefixed actions table. All
                     // other engines use the bare table name.

@@ -734,7 +734,7 @@ namespace AlmeLia
                 strTempSql = strTempSql.Replace("%UPADB%", GetUPADBNamePrefix());
 
                 //To replace carriage return, new line and tab
-                strTempSql = strTempSql.Replace("\r" + "", " ");
+                strTempSql = strTempSql.Replace("\r", " ");
                 strTempSql = strTempSql.Replace("\n", " ");
                 strTempSql = strTempSql.Replace("\t", " ");
 
@@ -872,7 +872,7 @@ namespace AlmeLia
                 strTempSql = strTempSql.Replace("%HR_DB%", GetHrDbAppNamePrefix());
 
                 //To replace carriage return, new line and tab
-                strTempSql = strTempSql.Replace("\r" + "", " ");
+                strTempSql = strTempSql.Replace("\r", " ");
                 strTempSql = strTempSql.Replace("\n", " ");
                 strTempSql = strTempSql.Replace("\t", " ");
             }

@@ -64,7 +64,7 @@ namespace AlmeLia.Common
                     //proxy requests
                     SecurityHelper sec = new SecurityHelper();
 
-                    string sResp = sec.GetData(strSiteName + "/Notification", (object)objNot);
+                    string sResp = sec.GetData(strSiteName + "/Notification", objNot);
                     dsrt = (List<ResponseInfo.Notification>)sec.GetObject(sResp, typeof(List<ResponseInfo.Notification>));
                 }
                 else
@@ -119,7 +119,7 @@ namespace AlmeLia.Common
                     //proxy requests
                     SecurityHelper sec = new SecurityHelper();
 
-                    string sResp = sec.GetData(strSiteName + "/Quotes", (object)objQuote);
+                    string sResp = sec.GetData(strSiteName + "/Quotes", objQuote);
                     dsrt = (List<ResponseInfo.Quotes>)sec.GetObject(sResp, typeof(List<ResponseInfo.Quotes>));
                 }
                 else
@@ -174,7 +174,7 @@ namespace AlmeLia.Common
                     //proxy requests
                     SecurityHelper sec = new SecurityHelper();
 
-                    string sResp = sec.GetData(strSiteName + "/Navigators", (object)objNavigator);
+                    string sResp = sec.GetData(strSiteName + "/Navigators", objNavigator);
                     dsrt = (List<ResponseInfo.Navigator>)sec.GetObject(sResp, typeof(List<ResponseInfo.Navigator>));
                 }
                 else
@@ -250,7 +250,7 @@ namespace AlmeLia.Common
                     //proxy requests
                     SecurityHelper sec = new SecurityHelper();
 
-                    string sResp = sec.GetData(strSiteName + "/NotCount", (object)objNot);
+                    string sResp = sec.GetData(strSiteName + "/NotCount", objNot);
                     dsrt = (List<ResponseInfo.NotificationCount>)sec.GetObject(sResp, typeof(List<ResponseInfo.NotificationCount>));
                 }
                 else

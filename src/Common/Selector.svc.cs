@@ -71,7 +71,7 @@ namespace AlmeLia.Common
                     iCol = 0;
                     while (iCol < iCols)
                     {
-                        HashData1.Add(objReader.GetName(iCol).ToString(), objReader.GetString(iCol));
+                        HashData1.Add(objReader.GetName(iCol), objReader.GetString(iCol));
                         iCol = iCol + 1;
                     }
                     obj.Add(HashData1);

@@ -67,7 +67,7 @@ namespace AlmeLia.Employees
             }
             catch (Exception e)
             {
-                objResp.Return = "0:" + e.Message.ToString();
+                objResp.Return = "0:" + e.Message;
                 objEmpDtlList.Add(objResp);
                 return;
             }
@@ -131,8 +131,8 @@ namespace AlmeLia.Employees
                                         strPriv = strPriv.Replace("%EMPNO%", SqlText(objEmpDtl.Emp_No));
                                         strPriv = strPriv.Replace("%f_DoorID%", "");
                                         strPriv = strPriv.Replace("%f_ControlSegID%", "");
-                                        strPriv = strPriv.Replace("%f_ControllerID%", SqlText(Controller_ID1[iii].ToString()));
-                                        strPriv = strPriv.Replace("%f_DoorNO%", SqlText(lDoorIds[iii].ToString()));
+                                        strPriv = strPriv.Replace("%f_ControllerID%", SqlText(Controller_ID1[iii]));
+                                        strPriv = strPriv.Replace("%f_DoorNO%", SqlText(lDoorIds[iii]));
 
                                         dbaccess.ExecCommand(strPriv);
 
@@ -317,8 +317,8 @@ namespace AlmeLia.Employees
                                     strPriv = strPriv.Replace("%EMPNO%", SqlText(objEmpDtl.Emp_No));
                                     strPriv = strPriv.Replace("%f_DoorID%", "");
                                     strPriv = strPriv.Replace("%f_ControlSegID%", "");
-                                    strPriv = strPriv.Replace("%f_ControllerID%", SqlText(Controller_ID1[iii].ToString()));
-                                    strPriv = strPriv.Replace("%f_DoorNO%", SqlText(lDoorIds[iii].ToString()));
+                                    strPriv = strPriv.Replace("%f_ControllerID%", SqlText(Controller_ID1[iii]));
+                                    strPriv = strPriv.Replace("%f_DoorNO%", SqlText(lDoorIds[iii]));
 
                                     dbaccess.ExecCommand(strPriv);
 
@@ -362,7 +362,7 @@ namespace AlmeLia.Employees
                     if (dbaccess != null)
                         dbaccess.RollBackTransaction();
                     Is_Valid = "False";
-                    objResp.Return = "0:" + e.Message.ToString();
+                    objResp.Return = "0:" + e.Message;
                     objEmpDtlList.Add(objResp);
                 }
             }

@@ -42,7 +42,7 @@ namespace AlmeLia.Employees
                     //proxy requests
                     SecurityHelper sec = new SecurityHelper();
 
-                    string sResp = sec.GetData(strSiteName + "/EmployeeData.svc/EmpDetail", (object)objEmpDetail);
+                    string sResp = sec.GetData(strSiteName + "/EmployeeData.svc/EmpDetail", objEmpDetail);
                     dsrt = (List<ResponseInfo.EmpDetail>)sec.GetObject(sResp, typeof(List<ResponseInfo.EmpDetail>));
                 }
                 else
@@ -96,7 +96,7 @@ namespace AlmeLia.Employees
                     //proxy requests
                     SecurityHelper sec = new SecurityHelper();
 
-                    string sResp = sec.GetData(strSiteName + "/EmployeeData.svc/SaveEmployee", (object)objSaveEmp);
+                    string sResp = sec.GetData(strSiteName + "/EmployeeData.svc/SaveEmployee", objSaveEmp);
                     dsrt = (List<ResponseInfo.SaveEmployee>)sec.GetObject(sResp, typeof(List<ResponseInfo.SaveEmployee>));
                 }
                 else

@@ -18,19 +18,19 @@ namespace AlmeLia.Employees
     {
         public List<ResponseInfo.SaveMembersResp> SaveMember(RequestInfo.SaveEmpDetail objEmpDetail)
         {
-            System.Web.HttpContext.Current.Trace.Write("Notification : " + "Begin");
+            System.Web.HttpContext.Current.Trace.Write("Notification : Begin");
             string szSiteURL = "";
             List<ResponseInfo.SaveMembersResp> objresplist = new List<ResponseInfo.SaveMembersResp>();
             ResponseInfo.SaveMembersResp objresp = new ResponseInfo.SaveMembersResp();
             bool bError = false;
-            System.Web.HttpContext.Current.Trace.Write("Notification : " + "Before Validating Input Data");
+            System.Web.HttpContext.Current.Trace.Write("Notification : Before Validating Input Data");
             if (objEmpDetail == null)
             {
                 objresp = new ResponseInfo.SaveMembersResp();
                 objresp.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
                 bError = true;
             }
-            System.Web.HttpContext.Current.Trace.Write("Notification : " + "Validating Input Data result: " + "bError =" + bError);
+            System.Web.HttpContext.Current.Trace.Write("Notification : Validating Input Data result: bError =" + bError);
             if (!bError)
             {
                 //Check Is Site Proxy
@@ -364,8 +364,8 @@ namespace AlmeLia.Employees
                                                         OleDbConnection conOleDb1 = new OleDbConnection(szConnect);
                                                         OleDbCommand cmdOleDb = new OleDbCommand(szCommand, conOleDb1);
                                                         cmdOleDb.Parameters.Add("@DMS_DOCNO", OleDbType.Decimal).Value = Convert.ToInt32(szDocID);
-                                                        cmdOleDb.Parameters.Add("@DMS_DOCDATA", OleDbType.Binary, Convert.ToInt32(bytes.Length)).Value = bytes;
-                                                        cmdOleDb.Parameters.Add("@THUMB_DMS_DOCDATA", OleDbType.Binary, Convert.ToInt32(bytes.Length)).Value = bytes;
+                                                        cmdOleDb.Parameters.Add("@DMS_DOCDATA", OleDbType.Binary, bytes.Length).Value = bytes;
+                                                        cmdOleDb.Parameters.Add("@THUMB_DMS_DOCDATA", OleDbType.Binary, bytes.Length).Value = bytes;
 
                                                         conOleDb1.Open();
                                                         try
@@ -399,9 +399,8 @@ namespace AlmeLia.Employees
                                             }
                                         }
                                     }
-                                    catch (Exception ex)
+                                    catch (Exception)
                                     {
-                                        ex.ToString();
                                         throw;
                                     }
                                     finally
@@ -418,7 +417,6 @@ namespace AlmeLia.Employees
                     }
                     catch (Exception ex)
                     {
-                        ex.ToString();
                         objresplist = new List<ResponseInfo.SaveMembersResp>();
                         objresp.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, ex.Message);
                         objresplist.Add(objresp);
