@@ -414,13 +414,13 @@ namespace AlmeLia
         public class Selector
         {
             /// <summary>
-            /// On the wire this member is named "ArrayList", not "Selector1". Clients bind to that
+            /// On the wire this member is named "ArrayList", not "Rows". Clients bind to that
             /// name, so renaming the property is safe, but changing Name breaks them. Array is
             /// untyped, so every element type placed in it must be one the serializer already
             /// knows, or serialization fails at runtime.
             /// </summary>
             [DataMember(Name = "ArrayList")]
-            public Array Selector1 { get; set; }
+            public Array Rows { get; set; }
 
             [DataMember]
             public ErrorDetails ErrorDetail { get; set; }

@@ -47,20 +47,20 @@ namespace AlmeLia.Employees
             string Is_Valid;
             string[] lDoorIds = { };
             string CardNo_Org = "";
-            string[] Controller_ID1 = { };
+            string[] lControllerIds = { };
 
 
             try
             {
                 strSQL = objService.GetSQLFromXML("Check_Emp_Cards");
                 strSQL = strSQL.Replace("%1", SqlText(objEmpDtl.Card_No_Org));
-                OA.DB.DBReader objReader1 = new OA.DB.DBReader(dbEngine, connection, false, strSQL, cacheDurationL, null);
-                int vCount = objReader1.RecordsCount;
+                OA.DB.DBReader objReader = new OA.DB.DBReader(dbEngine, connection, false, strSQL, cacheDurationL, null);
+                int vCount = objReader.RecordsCount;
                 if (vCount > 0)
                 {
-                    while (objReader1.Read())
+                    while (objReader.Read())
                     {
-                        CardNo_Org = objReader1.GetString(0);
+                        CardNo_Org = objReader.GetString(0);
                     }
                 }
 
@@ -119,7 +119,7 @@ namespace AlmeLia.Employees
 
 
                                 lDoorIds = objEmpDtl.DoorID.Split(',');
-                                Controller_ID1 = objEmpDtl.ControllerID.Split(',');
+                                lControllerIds = objEmpDtl.ControllerID.Split(',');
 
                                 if (lDoorIds.Length > 0)
                                 {
@@ -131,7 +131,7 @@ namespace AlmeLia.Employees
                                         strPriv = strPriv.Replace("%EMPNO%", SqlText(objEmpDtl.Emp_No));
                                         strPriv = strPriv.Replace("%f_DoorID%", "");
                                         strPriv = strPriv.Replace("%f_ControlSegID%", "");
-                                        strPriv = strPriv.Replace("%f_ControllerID%", SqlText(Controller_ID1[iii]));
+                                        strPriv = strPriv.Replace("%f_ControllerID%", SqlText(lControllerIds[iii]));
                                         strPriv = strPriv.Replace("%f_DoorNO%", SqlText(lDoorIds[iii]));
 
                                         dbaccess.ExecCommand(strPriv);
@@ -304,7 +304,7 @@ namespace AlmeLia.Employees
                         {
 
                             lDoorIds = objEmpDtl.DoorID.Split(',');
-                            Controller_ID1 = objEmpDtl.ControllerID.Split(',');
+                            lControllerIds = objEmpDtl.ControllerID.Split(',');
 
                             if (lDoorIds.Length > 0)
                             {
@@ -317,7 +317,7 @@ namespace AlmeLia.Employees
                                     strPriv = strPriv.Replace("%EMPNO%", SqlText(objEmpDtl.Emp_No));
                                     strPriv = strPriv.Replace("%f_DoorID%", "");
                                     strPriv = strPriv.Replace("%f_ControlSegID%", "");
-                                    strPriv = strPriv.Replace("%f_ControllerID%", SqlText(Controller_ID1[iii]));
+                                    strPriv = strPriv.Replace("%f_ControllerID%", SqlText(lControllerIds[iii]));
                                     strPriv = strPriv.Replace("%f_DoorNO%", SqlText(lDoorIds[iii]));
 
                                     dbaccess.ExecCommand(strPriv);
