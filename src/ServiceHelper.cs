@@ -656,14 +656,11 @@ namespace AlmeLia
         /// <returns>string - parsed string from xml file</returns>
         public string GetSQLFromXML(string strXmlTagName)
         {
-            string strSqlFromXml = "";
             string strTempSql = "";
-            string strContentFromXML = "";
             string strTempVar = "";
             string sSqlXMLFile = "";
             string strIsNull = "ISNULL";
             string strHRDbNameTemp = fnGetWebConfigValue("HRDatabase", "", 0);
-            int nCount = -1;
             //Get the Format value in which in which dates are stored in database
             strTempVar = fnGetWebConfigValue("DateFormatStorage", "", 1);
 
@@ -817,13 +814,9 @@ namespace AlmeLia
         /// </summary>
         public string GetSelectorFromXML(string strXmlTagName)
         {
-            string strSqlFromXml = "";
             string strTempSql = "";
-            string strContentFromXML = "";
-            string strTempVar = "";
             string sSqlXMLFile = "";
             string strIsNull = "ISNULL";
-            int nCount = -1;
 
             //Read the path for the config file in which all the queries available
             sSqlXMLFile = fnGetWebConfigValue("SelectorXMLFileWithPath", "", 1);

@@ -29,7 +29,6 @@ namespace AlmeLia.Common
 
         public string GetSelectorInfo(RequestInfo.Selector objSelector, ref string Json)
         {
-            string msg = "";
             string strResult = "SUCCESS";
             string strSQL = "";
             string Key = "";
@@ -58,7 +57,6 @@ namespace AlmeLia.Common
 
                 int pagesCount = objReader.Pages;
                 int iCols = objReader.FieldCount;
-                int iRow = 0;
                 int iCol = 0;
                 List<Hashtable> obj = new List<Hashtable>();
 
@@ -94,7 +92,6 @@ namespace AlmeLia.Common
 
         public string GetDDL(RequestInfo.DropDownList objReq, ref List<ResponseInfo.DropDownList> objResp)
         {
-            string msg = "";
             string strResult = "SUCCESS";
             string strSQL = "";
             string Key = "";

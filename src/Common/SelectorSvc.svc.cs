@@ -75,7 +75,6 @@ namespace AlmeLia.Common
             List<DropDownList> objresp = new List<DropDownList>();
             DropDownList obj = new DropDownList();
 
-            string strErrors = "";
             bool bError = false;
 
             System.Web.HttpContext.Current.Trace.Write("Inside GetActionInfo");

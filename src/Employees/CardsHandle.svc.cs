@@ -44,7 +44,6 @@ namespace AlmeLia.Employees
             bool flag = false;
 
             string strSQL = "";
-            string Is_Valid;
             string[] lDoorIds = { };
             string CardNo_Org = "";
             string[] lControllerIds = { };
@@ -342,14 +341,12 @@ namespace AlmeLia.Employees
 
                     if ((objEmpDtl.Status == "1") && flag == true)
                     {
-                        Is_Valid = "False";
                         objResp.Return = "3:Card Number Already Exists";
                         objEmpDtlList.Add(objResp);
                     }
                     else
                     {
                         dbaccess.CommitTranaction();
-                        Is_Valid = "True";
                         objResp.Return = "1:" + Msg;
                         objEmpDtlList.Add(objResp);
 
@@ -361,7 +358,6 @@ namespace AlmeLia.Employees
 
                     if (dbaccess != null)
                         dbaccess.RollBackTransaction();
-                    Is_Valid = "False";
                     objResp.Return = "0:" + e.Message;
                     objEmpDtlList.Add(objResp);
                 }

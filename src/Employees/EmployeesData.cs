@@ -107,17 +107,14 @@ namespace AlmeLia.Employees
             int iCacheDurationLow = ServiceHelper.GetCacheDurationLow();
 
             string strSQL = "";
-            string strVirPath = "";
 
             string strVirDir = ServiceHelper.GetEmpPicVDir();
             string strPicMode = ServiceHelper.GetEmpPicMode();
             string strPicMime = ServiceHelper.GetEmpPicExt();
             string strConn = ServiceHelper.GetHRConnectionString();
 
-            OA.DB.DBAccess objRS = null;
             OA.DB.DBAccess dataObj = null;
             DBReader objRS1 = null;
-            bool bExist = false;
              string EmpValue="";
 
             try

@@ -42,7 +42,6 @@ namespace AlmeLia.Employees
             string strEmpPicExt = ServiceHelper.GetEmpPicExt();
             string strHRConnString = ServiceHelper.GetHRConnectionString();
 
-            Byte[] _EmpPic = null;
 
             DBReader objDBReader = null;
 
@@ -289,7 +288,6 @@ namespace AlmeLia.Employees
             int intCacheDuration = ServiceHelper.GetCacheDurationLow();
 
             string strSQL = "";
-            String EmpURL = "";
             string strEmpPicVDir = ServiceHelper.GetEmpPicVDir();
             string strEmpPicMode = ServiceHelper.GetEmpPicMode();
             string strEmpPicExt = ServiceHelper.GetEmpPicExt();

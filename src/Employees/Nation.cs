@@ -29,7 +29,6 @@ namespace AlmeLia.Employees
             int iCacheDurationLow = ServiceHelper.GetCacheDurationLow();
 
             string strSQL = "";
-            string strVirPath = "";
 
             string strVirDir = ServiceHelper.GetEmpPicVDir();
             string strPicMode = ServiceHelper.GetEmpPicMode();

@@ -59,8 +59,6 @@ namespace AlmeLia.Employees
                         int iNoOfLogs = 0;
                         XmlDocument objMDoc = new XmlDocument();
                         string strQry;
-                        string strEmpID;
-                        string strINOROUT;
                         objMDoc.LoadXml(objEmpDetail.XML);
                         XmlNode objMasterNode = objMDoc.DocumentElement;
                         bool bIsUpdated = false;
@@ -231,10 +229,9 @@ namespace AlmeLia.Employees
                                     objComand.Parameters.Add("@PDVID", OleDbType.VarChar).Value = strADRESSID;
 
                                     int iDbEngine, iCacheDuration;
-                                    string szCachType, szConnect, szPDVPicPhysical, szPDVPicMode, szPDVPicExt;
+                                    string szConnect, szPDVPicPhysical, szPDVPicMode, szPDVPicExt;
                                     iDbEngine = ServiceHelper.GetDBEngine();
                                     iCacheDuration = ServiceHelper.GetCacheDurationLow();
-                                    szCachType = "";
                                     szConnect = "";
                                     szPDVPicPhysical = ServiceHelper.GetEmpPicPhysical();
                                     szPDVPicMode = ServiceHelper.GetEmpPicMode();
@@ -245,11 +242,8 @@ namespace AlmeLia.Employees
                                     conOleDb = new OleDbConnection(szConnect);
                                     conOleDb.Open();
                                     objComand.Connection = conOleDb;
-                                    string szPhyLocation = "";
                                     try
                                     {
-                                        byte[] bytPicture = null;
-                                        OA.DB.DBReader dbReader = null;
 
                                         if (strRpIsdel != "1")
                                         {
@@ -270,9 +264,7 @@ namespace AlmeLia.Employees
                                                 bytes = Convert.FromBase64String(strEmpRef);
                                                 szresult = usercodesplit[1];
 
-                                                szFileName = "";
-                                                string strPhyPath = szPhyPath;
-                                                szFileName = strPhyPath;
+                                                szFileName = szPhyPath;
                                                 if (Directory.Exists(szFileName))
                                                 {
                                                     FileStream fs = new FileStream(szFileName + szresult + ".jpg", FileMode.Create);
@@ -409,7 +401,7 @@ namespace AlmeLia.Employees
                                     }
                                 }
                             }
-                            catch (Exception ex)
+                            catch (Exception)
                             {
                                 throw;
                             }
