@@ -207,7 +207,7 @@ namespace AlmeLia
                     if (nDBEngine == 2 || nDBEngine == 4)
                     {
                         objAudit = new OA.AuditTrail.Services(ServiceHelper.GetHrSchemaName());
-                        int result = objAudit.SaveAuditInfo(nDBEngine, szConnectionString, szHRConnectionString, szHstTableName,
+                        objAudit.SaveAuditInfo(nDBEngine, szConnectionString, szHRConnectionString, szHstTableName,
                             ServiceHelper.GetDbAppNamePrefix() + "OAEFILE_ACTIONS_MAIN",
                             szDocno, szModuleID, szActionID, szlocal_Remarks,
                             strLoginUserName, szMachineName, szIP, bLangEnglish, bWriteAction);
@@ -215,7 +215,7 @@ namespace AlmeLia
                     else
                     {
                         objAudit = new OA.AuditTrail.Services();
-                        int result = objAudit.SaveAuditInfo(nDBEngine, szConnectionString, szHRConnectionString, szHstTableName,
+                        objAudit.SaveAuditInfo(nDBEngine, szConnectionString, szHRConnectionString, szHstTableName,
                             "OAEFILE_ACTIONS_MAIN", szDocno, szModuleID, szActionID, szlocal_Remarks,
                             strLoginUserName, szMachineName, szIP, bLangEnglish, bWriteAction);
                     }

@@ -24,7 +24,7 @@ namespace AlmeLia.Common
             
             if (objAuth == null)
             {
-                objResp.ErrorDetail = ServiceHelper.SetErrorDetails(2, 0, "Invalid input JSON");
+                objResp.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
             }
             else
             {
@@ -100,7 +100,7 @@ namespace AlmeLia.Common
                     catch (Exception ex)
                     {
                         System.Web.HttpContext.Current.Trace.Write(ex.Message);
-                        objResp.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, ex.Message);
+                        objResp.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, ex.Message);
                     }
                 }
             }

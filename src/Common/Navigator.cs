@@ -30,7 +30,7 @@ namespace AlmeLia.Common
             if (objNot == null)
             {
                 objres = new ResponseInfo.Notification();
-                objres.ErrorDetail = ServiceHelper.SetErrorDetails(2, 0, "Invalid input JSON");
+                objres.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
                 bError = true;
             }
             else
@@ -79,7 +79,7 @@ namespace AlmeLia.Common
                     catch (Exception ex)
                     {
                         dsrt = new List<ResponseInfo.Notification>();
-                        objres.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, ex.Message);
+                        objres.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, ex.Message);
                         dsrt.Add(objres);
                     }
                 }
@@ -106,7 +106,7 @@ namespace AlmeLia.Common
             if (objQuote == null)
             {
                 objres = new ResponseInfo.Quotes();
-                objres.ErrorDetail = ServiceHelper.SetErrorDetails(2, 0, "Invalid input JSON");
+                objres.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
                 bError = true;
             }
             HttpContext.Current.Trace.Write("Notification : Validating Input Data result: bError =" + bError.ToString());
@@ -134,7 +134,7 @@ namespace AlmeLia.Common
                     catch (Exception ex)
                     {
                         dsrt = new List<ResponseInfo.Quotes>();
-                        objres.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, ex.Message);
+                        objres.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, ex.Message);
                         dsrt.Add(objres);
                     }
                 }
@@ -161,7 +161,7 @@ namespace AlmeLia.Common
             if (objNavigator == null)
             {
                 objres = new ResponseInfo.Navigator();
-                objres.ErrorDetail = ServiceHelper.SetErrorDetails(2, 0, "Invalid input JSON");
+                objres.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
                 bError = true;
             }
             HttpContext.Current.Trace.Write("Notification : Validating Input Data result: bError =" + bError.ToString());
@@ -189,7 +189,7 @@ namespace AlmeLia.Common
                     catch (Exception ex)
                     {
                         dsrt = new List<ResponseInfo.Navigator>();
-                        objres.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, ex.Message);
+                        objres.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, ex.Message);
                         dsrt.Add(objres);
                     }
                 }
@@ -216,7 +216,7 @@ namespace AlmeLia.Common
             if (objNot == null)
             {
                 objres = new ResponseInfo.NotificationCount();
-                objres.ErrorDetail = ServiceHelper.SetErrorDetails(2, 0, "Invalid input JSON");
+                objres.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
                 bError = true;
             }
             else
@@ -265,7 +265,7 @@ namespace AlmeLia.Common
                     catch (Exception ex)
                     {
                         dsrt = new List<ResponseInfo.NotificationCount>();
-                        objres.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, ex.Message);
+                        objres.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, ex.Message);
                         dsrt.Add(objres);
                     }
                 }

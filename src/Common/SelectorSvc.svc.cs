@@ -23,7 +23,7 @@ namespace AlmeLia.Common
         
             if (objSelector == null)
             {
-                objResp.ErrorDetail = ServiceHelper.SetErrorDetails(2, 0, "Invalid input JSON");
+                objResp.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
             }
             else
             {
@@ -61,7 +61,7 @@ namespace AlmeLia.Common
             catch (Exception ex)
             {
                 System.Web.HttpContext.Current.Trace.Write(ex.Message);
-                objResp.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, ex.Message);
+                objResp.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, ex.Message);
                 JSONResponse = JsonConvert.SerializeObject(objResp);
             }
 
@@ -81,7 +81,7 @@ namespace AlmeLia.Common
        
             if (objddl == null)
             {
-                obj.ErrorDetail = ServiceHelper.SetErrorDetails(2, 0, "Invalid input JSON");
+                obj.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
                 bError = true;
             }
             else
@@ -111,7 +111,7 @@ namespace AlmeLia.Common
             catch (Exception ex)
             {
                 System.Web.HttpContext.Current.Trace.Write(ex.Message);
-                obj.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, ex.Message);
+                obj.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, ex.Message);
                 objresp.Add(obj);
             }
 

@@ -23,7 +23,7 @@ namespace AlmeLia.Employees
             if (objEmpDetail == null)
             {
                 objResp1 = new CardsInfoResp();
-                objResp1.ErrorDetail = ServiceHelper.SetErrorDetails(2, 0, "Invalid input JSON");
+                objResp1.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
                 bError = true;
             }
 
@@ -49,7 +49,7 @@ namespace AlmeLia.Employees
                     catch (Exception ex)
                     {
                         objResp = new List<CardsInfoResp>();
-                        objResp1.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, ex.Message);
+                        objResp1.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, ex.Message);
                         objResp.Add(objResp1);
                     }
                 }

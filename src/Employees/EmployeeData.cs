@@ -29,7 +29,7 @@ namespace AlmeLia.Employees
             if (objEmpDetail == null)
             {
                 objres = new ResponseInfo.EmpDetail();
-                objres.ErrorDetail = ServiceHelper.SetErrorDetails(2, 0, "Invalid input JSON");
+                objres.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
                 bError = true;
             }
             HttpContext.Current.Trace.Write("Notification : Validating Input Data result: bError =" + bError.ToString());
@@ -57,7 +57,7 @@ namespace AlmeLia.Employees
                     catch (Exception ex)
                     {
                         dsrt = new List<ResponseInfo.EmpDetail>();
-                        objres.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, ex.Message);
+                        objres.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, ex.Message);
                         dsrt.Add(objres);
                     }
                 }
@@ -83,7 +83,7 @@ namespace AlmeLia.Employees
             if (objSaveEmp == null)
             {
                 objres = new ResponseInfo.SaveEmployee();
-                objres.ErrorDetail = ServiceHelper.SetErrorDetails(2, 0, "Invalid input JSON");
+                objres.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
                 bError = true;
             }
             HttpContext.Current.Trace.Write("Save Employee : Validating Input Data result: bError =" + bError.ToString());
@@ -111,7 +111,7 @@ namespace AlmeLia.Employees
                     catch (Exception ex)
                     {
                         dsrt = new List<ResponseInfo.SaveEmployee>();
-                        objres.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, ex.Message);
+                        objres.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, ex.Message);
                         dsrt.Add(objres);
                     }
                 }

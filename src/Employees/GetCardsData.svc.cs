@@ -21,7 +21,7 @@ namespace AlmeLia.Employees
             if (objEmpDetail == null)
             {
                 objResp1 = new GetCardsInfoResp();
-                objResp1.ErrorDetail = ServiceHelper.SetErrorDetails(2, 0, "Invalid input JSON");
+                objResp1.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
                 bError = true;
             }
 
@@ -44,7 +44,7 @@ namespace AlmeLia.Employees
                     catch (Exception ex)
                     {
                         objResp = new List<GetCardsInfoResp>();
-                        objResp1.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, ex.Message);
+                        objResp1.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, ex.Message);
                         objResp.Add(objResp1);
                     }
                 }

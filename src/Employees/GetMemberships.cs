@@ -40,7 +40,7 @@ namespace AlmeLia.Employees
             if (objEmpDetail == null)
             {
                 EmpDtlAdv = new EmpDetailAdv();
-                EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails(2, 0, "Invalid input JSON");
+                EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
                 bError = true;
             }
             #endregion "Validations"
@@ -73,7 +73,7 @@ namespace AlmeLia.Employees
                         // only the error item is returned.
                         objEmpDetailResp = new List<EmpDetailAdv>();
                         // Codes 1, 1 mark a processing failure and carry the exception message.
-                        EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, Ex.Message);
+                        EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, Ex.Message);
                         objEmpDetailResp.Add(EmpDtlAdv);
                     }
                 }
@@ -111,7 +111,7 @@ namespace AlmeLia.Employees
             if (objEmpDetail == null)
             {
                 EmpDtlAdv = new GetCardsInfoResp();
-                EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails(2, 0, "Invalid input JSON");
+                EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
                 bError = true;
             }
             #endregion "Validations"
@@ -140,7 +140,7 @@ namespace AlmeLia.Employees
                         // Partly filled card rows are discarded, and only the error item is
                         // returned.
                         objEmpDetailResp = new List<GetCardsInfoResp>();
-                        EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, Ex.Message);
+                        EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, Ex.Message);
                         objEmpDetailResp.Add(EmpDtlAdv);
                     }
                 }
@@ -176,7 +176,7 @@ namespace AlmeLia.Employees
             if (objEmpDetail == null)
             {
                 EmpDtlAdv = new GetCardsInfoResp();
-                EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails(2, 0, "Invalid input JSON");
+                EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
                 bError = true;
             }
             #endregion "Validations"
@@ -205,7 +205,7 @@ namespace AlmeLia.Employees
                         // Partly filled history rows are discarded, and only the error item is
                         // returned.
                         objEmpDetailResp = new List<GetCardsInfoResp>();
-                        EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, Ex.Message);
+                        EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, Ex.Message);
                         objEmpDetailResp.Add(EmpDtlAdv);
                     }
                 }
@@ -270,7 +270,7 @@ namespace AlmeLia.Employees
                     {
                         // Any partial list is replaced by the one default item carrying the error.
                         objEmpDetailResp = new List<FetchEmployeeRes>();
-                        EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, Ex.Message);
+                        EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, Ex.Message);
                         objEmpDetailResp.Add(EmpDtlAdv);
                     }
                 }

@@ -43,7 +43,7 @@ namespace AlmeLia.Employees
             if (objEmpDetail == null)
             {
                 EmpDtlAdv = new TitleResp();
-                EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails(2, 0, "Invalid input JSON");
+                EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Others, (int)ServiceHelper.ErrorNo.InvalidInput, "Invalid input JSON");
                 bError = true;
             }
             #endregion "Validations"
@@ -74,7 +74,7 @@ namespace AlmeLia.Employees
                         // Partial results are dropped, and an error item with codes 1, 1 and the
                         // exception message is returned.
                         objEmpDetailResp = new List<TitleResp>();
-                        EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails(1, 1, Ex.Message);
+                        EmpDtlAdv.ErrorDetail = ServiceHelper.SetErrorDetails((int)ServiceHelper.ErrorTypes.Exception, (int)ServiceHelper.ErrorNo.NoInfoFound, Ex.Message);
                         objEmpDetailResp.Add(EmpDtlAdv);
                     }
                 }
