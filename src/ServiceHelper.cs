@@ -660,7 +660,6 @@ namespace AlmeLia
             string strTempVar = "";
             string sSqlXMLFile = "";
             string strIsNull = "ISNULL";
-            string strHRDbNameTemp = fnGetWebConfigValue("HRDatabase", "", 0);
             //Get the Format value in which in which dates are stored in database
             strTempVar = fnGetWebConfigValue("DateFormatStorage", "", 1);
 
